@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace StartApp {
+    public class StartAppWrapper : MonoBehaviour {
+    
+    }
+}
