@@ -1,4 +1,5 @@
 using UnityEngine;
+using TPManagedDLL;
 using System.Collections.Generic;
 using UnityEngine.UI;
 

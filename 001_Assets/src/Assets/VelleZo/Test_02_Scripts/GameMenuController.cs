@@ -142,15 +142,15 @@ public class GameMenuController : MonoBehaviour {
 
 		Canvas	canvasMe	= GameObject.Find("Canvas").GetComponent<Canvas>();
 
-		PanelWorlds = PMUtils.FindObjectInChildren(canvasMe.gameObject, "PanelWorlds", bInactive:false, bExact:false, bAbortSearch:true, bVerbose:false);
+		PanelWorlds = PMUtils.FindObjectInChildren(canvasMe.gameObject, "PanelWorlds", true, true, false);
 
 		//	History Panel Initialization
 		this.m_iNPageHistory	= 0;
 
-		GameObject	goHistPaper	= PMUtils.FindObjectInChildren(canvasMe.gameObject, "HistoryPaper", bInactive:true, bExact:false, bAbortSearch:true, bVerbose:false);
+		GameObject	goHistPaper	= PMUtils.FindObjectInChildren(canvasMe.gameObject, "HistoryPaper", true, false, false);
 
 		for ( int	k = 1; k <= c_iNHistoryPages; ++k )
-			this.m_goHistoryPages[k-1]	= PMUtils.FindObjectInChildren(goHistPaper, "HistoryPage0"+k.ToString(), bInactive:false, bExact:false, bAbortSearch:true, bVerbose:true);
+			this.m_goHistoryPages[k-1]	= PMUtils.FindObjectInChildren(goHistPaper, "HistoryPage0"+k.ToString(), true, true, true);
 
 		//	Music and Sounds
 		this.GetComponent<AudioSource>().clip = this.soundOptions;

@@ -7,7 +7,7 @@ namespace TPManagedDLL
     {
         public const string s_sTabName = "TPMngd";
 
-        public static GameObject FindObjectInChildren(GameObject oParent, string sName, bool bRecurseChildren, bool bOnlyActive, bool bShowError = true, bool bDisableIfFound = false, int iRecurseLevel = 0)
+        public static GameObject FindObjectInChildren(GameObject oParent, string sName, bool bRecurseChildren = false, bool bOnlyActive = false, bool bShowError = true, bool bDisableIfFound = false, int iRecurseLevel = 0)
         {
             GameObject oFound = null;
 

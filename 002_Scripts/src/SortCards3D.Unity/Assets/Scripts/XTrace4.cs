@@ -45,14 +45,18 @@ namespace TPManagedDLL
             Display = 4,
             Log = 5,
             Verbose = 6,
-            VeryVerbose = 7
+            VeryVerbose = 7,
+            // Nombres que usan los llamantes
+            Assert = Fatal, E_ASSERT = Fatal, cells = Error, WARNING = Warning, kVerbosity_Warning = Warning, eWarning = Warning,
+            Normal = Display, E_DEFAULT = Log, kVerbosity_Info = Log, eInfo = Log, eInfo2 = Log, eInfo3 = Log,
+            eInfo7 = Verbose, extra = VeryVerbose
         }
 
         private static bool m_bApplicationIsQuitting = false;
 
         private const int READBUFFER_SIZE = 4098;
         private const int iXTraceServerPort = 27027;
-        private string sXTraceServerIP = "127.0.0.1";
+        private string sXTraceServerIP = Environment.GetEnvironmentVariable("XTRACE_SERVER_IP") ?? "127.0.0.1";
         private const string m_sAppName = "TP";
         private const string m_sXTPrefix = "XTrace";
 
@@ -330,12 +334,7 @@ namespace TPManagedDLL
                 m_clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 try
                 {
-                    string osVersion = Environment.OSVersion.ToString();
-                    if (!osVersion.Contains("Windows"))
-                    {
-                        sXTraceServerIP = "192.168.1.136";
-                    }
-
+                    eConnectState = EConnectionState.AttemptingConnect;
                     if (!m_clientSocket.BeginConnect(sXTraceServerIP, iXTraceServerPort, new AsyncCallback(EndConnect), null).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(10)))
                     {
                         m_clientSocket.Close();
@@ -344,9 +343,9 @@ namespace TPManagedDLL
                 }
                 catch (Exception e)
                 {
+                    eConnectState = EConnectionState.NotConnected;
                     UnityEngine.Debug.LogWarning(string.Format("Client exception on beginconnect: {0} {1}", e.Message, sXTraceServerIP));
                 }
-                eConnectState = EConnectionState.AttemptingConnect;
             }
         }
 
@@ -357,7 +356,16 @@ namespace TPManagedDLL
         /// <param name="iar"></param>
         private void EndConnect(IAsyncResult iar)
         {
-            m_clientSocket.EndConnect(iar);
+            try
+            {
+                m_clientSocket.EndConnect(iar);
+            }
+            catch (Exception e)
+            {
+                eConnectState = EConnectionState.NotConnected;
+                UnityEngine.Debug.LogWarning(string.Format("Client exception on endconnect: {0} {1}", e.Message, sXTraceServerIP));
+                return;
+            }
             m_clientSocket.NoDelay = true;
             Debug.Log("XTrace4 connected");
             SendAppName();

@@ -458,17 +458,17 @@ public class TPGameManager : Singleton<TPGameManager>
 		return TPGameManager.Instance.m_iLevelDistanceTraveled[iLevel];
 	}
 	
-	public static int GetLevelMessagesDelivered(int iNLevel) {
+	public static int GetLevelMessagesDelivered(int iNLevel=-1) {
 		int iLevel=(iNLevel==-1?TPGameManager.Instance.m_iNCurrentLevel:iNLevel);
 		return TPGameManager.Instance.m_iLevelMessagesDelivered[iLevel];
 	}
 	
-	public static int GetLevelPunkItemsGot(int iNLevel) {
+	public static int GetLevelPunkItemsGot(int iNLevel=-1) {
 		int iLevel=(iNLevel==-1?TPGameManager.Instance.m_iNCurrentLevel:iNLevel);
 		return TPGameManager.Instance.m_iLevelPunkItemsGot[iLevel];
 	}
 
-	public static int GetLevelObjectiveDistance(int iNLevel) 
+	public static int GetLevelObjectiveDistance(int iNLevel=-1) 
 	{
 		int iLevel=(iNLevel==-1?TPGameManager.Instance.m_iNCurrentLevel:iNLevel);
 		if (iLevel>=0 && iLevel<5) {
@@ -525,7 +525,7 @@ public class TPGameManager : Singleton<TPGameManager>
 		return TPGameManager.Instance.m_iPlayerCurrentCoins;
 	}
 
-	public static int GainPlayerCurrentCoins(int iNNewCoins) 
+	public static int GainPlayerCurrentCoins(int iNNewCoins=1) 
 	{
 		TPGameManager.Instance.m_iPlayerCurrentCoins+=iNNewCoins;
 		TPGameManager.Instance.m_iPlayerTotalCoinsGained+=iNNewCoins; //Only for debugging 
@@ -554,7 +554,7 @@ public class TPGameManager : Singleton<TPGameManager>
 	{ 
 		return TPGameManager.Instance.m_iPlayerCurrentCoinsPunk;
 	}
-	public static int GainPlayerCurrentCoinsPunk(int iNNewCoinsPunk) 
+	public static int GainPlayerCurrentCoinsPunk(int iNNewCoinsPunk=1) 
 	{
 		TPGameManager.Instance.m_iPlayerCurrentCoinsPunk+=iNNewCoinsPunk;
 		TPGameManager.Instance.m_iPlayerTotalCoinsPunkGained+=iNNewCoinsPunk; //Only for debugging 

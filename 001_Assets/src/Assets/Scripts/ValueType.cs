@@ -1,0 +1,2 @@
+// Valor que muestra una barra (BarController)
+public enum ValueType { HP, XP }

@@ -1,0 +1,130 @@
+// Stand-in of the Unity engine's UI (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems),
+// written from the calls that the game makes: texts, images, buttons with onClick listeners,
+// toggles, scrollbars, canvases, the selected object and pointer enter/exit handlers.
+// Nothing is drawn; the host prints the state.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+
+    public sealed class RectTransform : Transform { }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public abstract class UnityEventBase
+    {
+        internal UnityEventBase Copy() { UnityEventBase e = (UnityEventBase)MemberwiseClone(); e.CopyListeners(); return e; }
+        internal abstract void CopyListeners();
+    }
+
+    public class UnityEvent : UnityEventBase
+    {
+        List<UnityAction> m_listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) { m_listeners.Add(call); }
+        public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
+        public void RemoveAllListeners() { m_listeners.Clear(); }
+        public void Invoke() { foreach (UnityAction a in m_listeners.ToArray()) a(); }
+        internal override void CopyListeners() { m_listeners = new List<UnityAction>(m_listeners); }
+    }
+
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) { m_listeners.Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { m_listeners.Remove(call); }
+        public void RemoveAllListeners() { m_listeners.Clear(); }
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in m_listeners.ToArray()) a(arg0); }
+        internal override void CopyListeners() { m_listeners = new List<UnityAction<T0>>(m_listeners); }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class EventSystem : Behaviour
+    {
+        static GameObject s_selected;
+        public static EventSystem current { get { return Object.FindObjectOfType<EventSystem>(); } }
+        public GameObject currentSelectedGameObject { get { return s_selected; } }
+        public void SetSelectedGameObject(GameObject selected) { s_selected = selected; }
+    }
+
+    public class BaseEventData { public BaseEventData(EventSystem eventSystem) { } }
+    public class PointerEventData : BaseEventData { public PointerEventData(EventSystem eventSystem) : base(eventSystem) { } }
+    public interface IEventSystemHandler { }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+}
+
+namespace UnityEngine.UI
+{
+    public class Canvas : Behaviour { }
+
+    public abstract class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+        public FontStyle fontStyle;
+        public int fontSize = 14;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+        [NonSerialized] public Sprite overrideSprite;
+        public float fillAmount = 1f;
+    }
+
+    public class Selectable : Behaviour
+    {
+        public bool interactable = true;
+        public void Select()
+        {
+            EventSystem es = EventSystem.current;
+            if (es != null) es.SetSelectedGameObject(gameObject);
+        }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        private bool m_bIsOn;
+        public bool isOn
+        {
+            get { return m_bIsOn; }
+            set { if (m_bIsOn == value) return; m_bIsOn = value; onValueChanged.Invoke(value); }
+        }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        public class ScrollEvent : UnityEvent<float> { }
+        public ScrollEvent onValueChanged = new ScrollEvent();
+        private float m_fValue;
+        public float value
+        {
+            get { return m_fValue; }
+            set { float v = Mathf.Clamp01(value); if (v == m_fValue) return; m_fValue = v; onValueChanged.Invoke(v); }
+        }
+    }
+}
