@@ -335,11 +335,15 @@ namespace TPManagedDLL
                 try
                 {
                     eConnectState = EConnectionState.AttemptingConnect;
-                    if (!m_clientSocket.BeginConnect(sXTraceServerIP, iXTraceServerPort, new AsyncCallback(EndConnect), null).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(10)))
+                    // EndConnect aqui mismo: las trazas de justo despues ya van conectadas
+                    IAsyncResult oConnect = m_clientSocket.BeginConnect(sXTraceServerIP, iXTraceServerPort, null, null);
+                    if (!oConnect.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(10)))
                     {
                         m_clientSocket.Close();
                         UnityEngine.Debug.LogWarning(string.Format("Client unable to connect. Failed"));
                     }
+                    else
+                        EndConnect(oConnect);
                 }
                 catch (Exception e)
                 {
