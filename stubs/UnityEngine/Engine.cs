@@ -61,6 +61,7 @@ namespace UnityEngine
                 finally { Time.s_bInFixedStep = false; }
             }
             ForEachBehaviour(mb => !mb.m_bStarted, mb => { mb.m_bStarted = true; CallMessage(mb, "Start", null); });
+            EventSystems.EventSystem.Process();
             ForEachBehaviour(mb => mb.m_bStarted, mb => CallMessage(mb, "Update", null));
             ForEachBehaviour(mb => mb.m_invokes.Count > 0, RunInvokes);
             foreach (GameObject go in LiveObjects())

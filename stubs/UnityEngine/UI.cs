@@ -1,6 +1,6 @@
 // Stand-in of the Unity engine's UI (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems),
 // written from the calls that the game makes: texts, images, buttons with onClick listeners,
-// toggles, scrollbars, canvases, the selected object and pointer enter/exit handlers.
+// toggles, scrollbars, canvases, the selected object (its input module submits it), pointer enter/exit handlers.
 // Nothing is drawn; the host prints the state.
 using System;
 using System.Collections.Generic;
@@ -55,7 +55,20 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get { return Object.FindObjectOfType<EventSystem>(); } }
         public GameObject currentSelectedGameObject { get { return s_selected; } }
         public void SetSelectedGameObject(GameObject selected) { s_selected = selected; }
+
+        /// <summary>The input module's turn (before the scripts' Updates): its submit button clicks the selected button or flips the selected toggle.</summary>
+        internal static void Process()
+        {
+            StandaloneInputModule m = Object.FindObjectOfType<StandaloneInputModule>();
+            if (m == null || s_selected == null || !s_selected.activeInHierarchy || !Input.GetButtonDown(m.submitButton)) return;
+            UI.Selectable s = s_selected.GetComponent<UI.Selectable>();
+            if (s == null || !s.enabled || !s.interactable) return;
+            if (s is UI.Button b) b.onClick.Invoke();
+            if (s is UI.Toggle t) t.isOn = !t.isOn;
+        }
     }
+
+    public class StandaloneInputModule : Behaviour { public string submitButton = "Submit"; }
 
     public class BaseEventData { public BaseEventData(EventSystem eventSystem) { } }
     public class PointerEventData : BaseEventData { public PointerEventData(EventSystem eventSystem) : base(eventSystem) { } }

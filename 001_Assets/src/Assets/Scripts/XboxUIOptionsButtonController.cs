@@ -44,9 +44,9 @@ public class XboxUIOptionsButtonController : MonoBehaviour {
         if (Input.GetJoystickNames().Length > 0)
         {
             if (elementSelected >= 0 && elementSelected <= 2)
-                elementList[elementSelected].GetComponentInChildren<Toggle>().Select();
+                elementList[elementSelected].GetComponentInChildren<Toggle>(true).Select();
             else
-                elementList[elementSelected].GetComponentInChildren<Button>().Select();
+                elementList[elementSelected].GetComponentInChildren<Button>(true).Select();
 
         }
 

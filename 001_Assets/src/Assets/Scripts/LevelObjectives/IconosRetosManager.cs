@@ -126,7 +126,7 @@ public class RetosIconsManager: MonoBehaviour
             int iWorldLevel = iNewWorld;
 
 
-            Text oRetosDistanciaText = oRetosDistanciaIcon.GetComponentInChildren<Text>();
+            Text oRetosDistanciaText = oRetosDistanciaIcon.GetComponentInChildren<Text>(true);
 
             int iGoal = TPGameManager.GetLevelObjectiveDistance(iWorldLevel);
             int iAchieved = TPGameManager.GetLevelDistanceTraveled(iWorldLevel);
@@ -135,7 +135,7 @@ public class RetosIconsManager: MonoBehaviour
             oRetosDistanciaText.color = (iAchieved < iGoal) ? new Color32(255, 168, 16, 255) : new Color32(200, 255, 16, 255);
             m_bPunkItemsIconDisabled = (iAchieved < iGoal);
 
-            Text oRetosMensajeText = oRetosMensajeIcon.GetComponentInChildren<Text>();
+            Text oRetosMensajeText = oRetosMensajeIcon.GetComponentInChildren<Text>(true);
 
             iGoal = TPGameManager.GetLevelObjectiveMessages(iWorldLevel);
             iAchieved =TPGameManager.GetLevelMessagesDelivered(iWorldLevel);
@@ -145,7 +145,7 @@ public class RetosIconsManager: MonoBehaviour
 
             m_bPunkItemsIconDisabled = m_bPunkItemsIconDisabled || (iAchieved < iGoal);
 
-            Text oRetosPunkItemsText = oRetosPunkItemsIcon.GetComponentInChildren<Text>();
+            Text oRetosPunkItemsText = oRetosPunkItemsIcon.GetComponentInChildren<Text>(true);
 
             iGoal = TPGameManager.GetLevelObjectivePunkItems(iWorldLevel);
             iAchieved = TPGameManager.GetLevelPunkItemsGot(iWorldLevel);

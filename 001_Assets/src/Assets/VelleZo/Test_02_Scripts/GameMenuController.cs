@@ -150,7 +150,7 @@ public class GameMenuController : MonoBehaviour {
 		GameObject	goHistPaper	= PMUtils.FindObjectInChildren(canvasMe.gameObject, "HistoryPaper", true, false, false);
 
 		for ( int	k = 1; k <= c_iNHistoryPages; ++k )
-			this.m_goHistoryPages[k-1]	= PMUtils.FindObjectInChildren(goHistPaper, "HistoryPage0"+k.ToString(), true, true, true);
+			this.m_goHistoryPages[k-1]	= PMUtils.FindObjectInChildren(goHistPaper, "HistoryPage0"+k.ToString(), true, false, true);
 
 		//	Music and Sounds
 		this.GetComponent<AudioSource>().clip = this.soundOptions;
