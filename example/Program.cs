@@ -18,6 +18,8 @@ namespace RyanaHost
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             int iPrefs = Array.IndexOf(args, "--prefs");
             if (iPrefs >= 0 && iPrefs + 1 < args.Length) PlayerPrefs.UseFile(args[iPrefs + 1]);
+            int iSeed = Array.IndexOf(args, "--seed");
+            if (iSeed >= 0 && iSeed + 1 < args.Length) UnityEngine.Random.InitState(int.Parse(args[iSeed + 1]));
 
             Assets.Register();
             Engine.RegisterScene(0, "intro", IntroScene.Build);

@@ -48,6 +48,7 @@ namespace UnityEngine
         {
             FrameCount++;
             Time.Advance(FrameTime);
+            ForEachBehaviour(mb => !mb.m_bStarted, mb => { mb.m_bStarted = true; CallMessage(mb, "Start", null); });
             s_fFixedAccumulator += FrameTime * Time.timeScale;
             while (Time.timeScale > 0 && s_fFixedAccumulator >= Time.fixedDeltaTime)
             {

@@ -671,7 +671,9 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static readonly System.Random s_random = new System.Random();
+        private static System.Random s_random = new System.Random();
+
+        public static void InitState(int seed) { s_random = new System.Random(seed); }
 
         // In [0, 1], both ends included
         public static float value
