@@ -1,3 +1,4 @@
+using TPManagedDLL;
 using UnityEngine;
 using Xunit;
 
@@ -61,6 +62,17 @@ namespace RyanaTests
             Assert.True(TPGameManager.IsWorldUnlocked(3));
             Assert.True(TPGameManager.IsWorldUnlocked(0));
             Assert.False(TPGameManager.IsWorldUnlocked(5));
+        }
+
+        [Fact]
+        public void LocalizedTextIdsIgnoreCaseUnknownIdsGiveTheMissingMarkAndSingleLineTextsLoseTheirBreaks()
+        {
+            PMLocTextManager.SetCurrentLanguage(PMLocTextManager.Lang.eEnglish);
+            Assert.Equal("Play", PMLocTextManager.GetLocalizedText("MenuPlay"));
+            Assert.Equal("Play", PMLocTextManager.GetLocalizedText("mENUplay"));
+            Assert.Equal("#?**", PMLocTextManager.GetLocalizedText("NoSuchTextId"));
+            Assert.Equal("Shoot with Space or B.\nFill the gauge with coins and fire the turbo!", PMLocTextManager.GetLocalizedText("TutorialHelp01", true));
+            Assert.Equal("Shoot with Space or B. Fill the gauge with coins and fire the turbo!", PMLocTextManager.GetLocalizedText("TutorialHelp01"));
         }
     }
 }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
+using System.Threading;
 using Xunit;
 
 namespace RyanaTests
@@ -11,7 +13,7 @@ namespace RyanaTests
     {
         public static string Run(string commands, string prefs = null, IDictionary<string, string> env = null)
         {
-            ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Ryana.dll") + "\"" + (prefs != null ? " --prefs \"" + prefs + "\"" : ""))
+            ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Ryana.dll") + "\"" + " --seed 7" + (prefs != null ? " --prefs \"" + prefs + "\"" : ""))
             {
                 RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
             };
@@ -24,6 +26,37 @@ namespace RyanaTests
             string output = p.StandardOutput.ReadToEnd();
             Assert.True(p.WaitForExit(120000), "host did not end");
             return output;
+        }
+
+        /// <summary>Runs the host while the XTrace viewer stand-in listens on 127.0.0.1:27027 (the game's port) and returns what the
+        /// viewer printed once it holds <paramref name="awaited"/> (other programs on this machine may send it traces too).</summary>
+        public static string WithViewer(string commands, string prefs, string awaited, out string output)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "XTraceServer.dll") + "\" 27027")
+            {
+                RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+            };
+            StringBuilder traces = new StringBuilder();
+            using ManualResetEventSlim listening = new ManualResetEventSlim();
+            using Process viewer = Process.Start(psi);
+            viewer.OutputDataReceived += (_, e) => { lock (traces) traces.AppendLine(e.Data); };
+            viewer.ErrorDataReceived += (_, e) => { if (e.Data != null && e.Data.Contains("listening")) listening.Set(); };
+            viewer.BeginOutputReadLine();
+            viewer.BeginErrorReadLine();
+            try
+            {
+                for (int i = 0; !listening.Wait(100); i++)
+                    Assert.False(viewer.HasExited || i > 300, "the viewer did not start listening on 127.0.0.1:27027");
+                output = Run(commands, prefs);
+                for (int i = 0; i < 100; i++, Thread.Sleep(100))
+                    lock (traces) if (traces.ToString().Contains(awaited)) break;
+            }
+            finally
+            {
+                if (!viewer.HasExited) viewer.Kill();
+                viewer.WaitForExit();
+            }
+            lock (traces) return traces.ToString();
         }
 
         /// <summary>A prefs file for the host, with the given saved values (name=int).</summary>
