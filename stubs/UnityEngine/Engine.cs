@@ -48,7 +48,7 @@ namespace UnityEngine
         {
             FrameCount++;
             Time.Advance(FrameTime);
-            ForEachBehaviour(mb => !mb.m_bStarted, mb => { mb.m_bStarted = true; CallMessage(mb, "Start", null); });
+            StartPending();
             s_fFixedAccumulator += FrameTime * Time.timeScale;
             while (Time.timeScale > 0 && s_fFixedAccumulator >= Time.fixedDeltaTime)
             {
@@ -61,7 +61,7 @@ namespace UnityEngine
                 }
                 finally { Time.s_bInFixedStep = false; }
             }
-            ForEachBehaviour(mb => !mb.m_bStarted, mb => { mb.m_bStarted = true; CallMessage(mb, "Start", null); });
+            StartPending();
             EventSystems.EventSystem.Process();
             ForEachBehaviour(mb => mb.m_bStarted, mb => CallMessage(mb, "Update", null));
             ForEachBehaviour(mb => mb.m_invokes.Count > 0, RunInvokes);
@@ -77,6 +77,9 @@ namespace UnityEngine
             Input.EndFrame();
             PlayerPrefs.Flush();
         }
+
+        /// <summary>Start, before the first Update (and physics step) of each behaviour.</summary>
+        static void StartPending() { ForEachBehaviour(mb => !mb.m_bStarted, mb => { mb.m_bStarted = true; CallMessage(mb, "Start", null); }); }
 
         static void ForEachBehaviour(Func<MonoBehaviour, bool> filter, Action<MonoBehaviour> action)
         {
@@ -264,14 +267,13 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        readonly MonoBehaviour m_owner;
         readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         object m_wait;
         int m_iReadyFrame;
         float m_fWaitUntil;
         internal bool m_bDone;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { m_owner = owner; m_stack.Push(routine); }
+        internal Coroutine(IEnumerator routine) { m_stack.Push(routine); }
 
         internal bool IsReady()
         {

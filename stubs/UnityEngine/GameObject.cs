@@ -155,7 +155,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            Coroutine co = new Coroutine(this, routine);
+            Coroutine co = new Coroutine(routine);
             m_coroutines.Add(co);
             co.Step();
             return co;

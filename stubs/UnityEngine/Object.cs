@@ -59,7 +59,7 @@ namespace UnityEngine
         }
 
         /// <summary>Copy of a non-scene asset (a Sprite, a clip ...): a plain field copy.</summary>
-        internal virtual Object CloneAsset() { Object o = (Object)MemberwiseClone(); return o; }
+        internal virtual Object CloneAsset() { return (Object)MemberwiseClone(); }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
