@@ -49,6 +49,7 @@ namespace RyanaHost
         {
             string verb = line.Split(' ')[0];
             string rest = line.Substring(verb.Length).Trim();
+            if (verb == "click" || verb == "toggle" || verb == "hover") Engine.StartPending();
             switch (verb)
             {
                 case "wait": Wait(float.Parse(rest, CultureInfo.InvariantCulture)); break;

@@ -78,8 +78,8 @@ namespace UnityEngine
             PlayerPrefs.Flush();
         }
 
-        /// <summary>Start, before the first Update (and physics step) of each behaviour.</summary>
-        static void StartPending() { ForEachBehaviour(mb => !mb.m_bStarted, mb => { mb.m_bStarted = true; CallMessage(mb, "Start", null); }); }
+        /// <summary>Start, before the first Update (and physics step) of each behaviour, and before the host's clicks reach it.</summary>
+        public static void StartPending() { ForEachBehaviour(mb => !mb.m_bStarted, mb => { mb.m_bStarted = true; CallMessage(mb, "Start", null); }); }
 
         static void ForEachBehaviour(Func<MonoBehaviour, bool> filter, Action<MonoBehaviour> action)
         {
