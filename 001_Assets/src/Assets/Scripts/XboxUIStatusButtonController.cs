@@ -86,7 +86,7 @@ public class XboxUIStatusButtonController : MonoBehaviour {
                     panelButtonList[a].transform.parent.gameObject.GetComponent<Image>().color = new Color32(105, 75, 0, 255);
                 }
 
-                if (panelButtonList[buttonSelected].name.Contains("select"))
+                if (panelButtonList.Length > 0 && panelButtonList[buttonSelected].name.Contains("select"))
                 {
                     panelButtonList[buttonSelected].transform.parent.gameObject.GetComponent<Image>().color = new Color32(156, 113, 8, 255);
                 }
@@ -198,8 +198,12 @@ public class XboxUIStatusButtonController : MonoBehaviour {
         }
     }
 
-    void MenuPreviousNextButton(int upDown)
+    void MenuPreviousNextButton(int upDown, int buttonFrom = -1)
     {
+        if (buttonFrom < 0)
+        {
+            buttonFrom = buttonSelected;
+        }
         if (useTabList)
         {
             //From left to right the menu
@@ -254,9 +258,9 @@ public class XboxUIStatusButtonController : MonoBehaviour {
                     buttonSelected += 1;
                 }
 
-                if (!panelButtonList[buttonSelected].interactable)
+                if (!panelButtonList[buttonSelected].interactable && buttonSelected != buttonFrom)
                 {
-                    MenuPreviousNextButton(1);
+                    MenuPreviousNextButton(1, buttonFrom);
                 }
             }
 
@@ -264,16 +268,16 @@ public class XboxUIStatusButtonController : MonoBehaviour {
             {
                 if (buttonSelected <= 0)
                 {
-                    buttonSelected = panelButtonList.Length - 1;
+                    buttonSelected = Mathf.Max(0, panelButtonList.Length - 1);
                 }
                 else
                 {
                     buttonSelected -= 1;
                 }
 
-                if (!panelButtonList[buttonSelected].interactable)
+                if (!panelButtonList[buttonSelected].interactable && buttonSelected != buttonFrom)
                 {
-                    MenuPreviousNextButton(-1);
+                    MenuPreviousNextButton(-1, buttonFrom);
                 }
 
             }
@@ -290,6 +294,10 @@ public class XboxUIStatusButtonController : MonoBehaviour {
             panelWorldsNameList = panelList[panelNumber].GetComponentsInChildren<Text>();
         }
         panelButtonList = panelList[panelNumber].GetComponentsInChildren<Button>();
+        if (buttonSelected >= panelButtonList.Length)
+        {
+            buttonSelected = Mathf.Max(0, panelButtonList.Length - 1);
+        }
         panelScrollbar = panelList[panelNumber].GetComponentsInChildren<Scrollbar>();
         useTabList = false;
     }
