@@ -572,8 +572,8 @@ public class GameMenuController : MonoBehaviour {
 		StatusLabelTotalGamesNumber.GetComponent<Text> ().text = PlayerPrefs.GetInt("totalGamesPlayed", 0).ToString();
 		StatusLabelTotalDistanceNumber.GetComponent<Text> ().text = PlayerPrefs.GetInt("totalDistance", 0).ToString();
 		StatusLabelTotalMessagesNumber.GetComponent<Text> ().text = PlayerPrefs.GetInt("totalMessages", 0).ToString();
-		StatusLabelTotalMoneyNumber.GetComponent<Text> ().text = PlayerPrefs.GetInt("totalCoinsGained", 0).ToString();
-		StatusLabelTotalMoneyPunkNumber.GetComponent<Text> ().text = PlayerPrefs.GetInt("totalCoinsPunkGained", 0).ToString();
+		StatusLabelTotalMoneyNumber.GetComponent<Text> ().text = PlayerPrefs.GetInt("iTotalCoinsGained", 0).ToString();
+		StatusLabelTotalMoneyPunkNumber.GetComponent<Text> ().text = PlayerPrefs.GetInt("iTotalCoinsPunkGained", 0).ToString();
 	}
 	
 	public void GetCoins(){
