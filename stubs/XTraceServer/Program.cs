@@ -6,7 +6,8 @@
 //   AddNewLine / AddNewLineTab / AddNewLineTabPrefix: 22-byte header, ushorts [len, cmd, 4],
 //     ulong thread id, double timestamp; then null-terminated UTF-16LE strings:
 //     cmd 2: prefix, text   cmd 3: tab, text   cmd 4: tab, prefix, text.
-// Listens on 127.0.0.1:27027 (first argument: another port), any number of clients, and prints
+// Listens on port 27027 (first argument: another port) at the address in XTRACE_SERVER_IP
+// (127.0.0.1 when unset, as for the game), any number of clients, and prints
 // one line per message to stdout: "tab | prefix | text" (a missing part is left empty, e.g.
 // "app | | TP" for the app name, "| XTrace | text" for a line with no tab).
 // Notes on connections and unknown frames go to stderr.
@@ -33,9 +34,10 @@ namespace XTraceServer
                 return 2;
             }
 
-            TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+            string address = Environment.GetEnvironmentVariable("XTRACE_SERVER_IP") ?? "127.0.0.1";
+            TcpListener listener = new TcpListener(IPAddress.Parse(address), port);
             listener.Start();
-            Console.Error.WriteLine("XTraceServer listening on 127.0.0.1:" + port);
+            Console.Error.WriteLine("XTraceServer listening on " + address + ":" + port);
 
             int clientNumber = 0;
             while (true)

@@ -400,8 +400,31 @@ namespace TPManagedDLL
         /// <param name="iar"></param>
         private void EndReceiveData(IAsyncResult iar)
         {
-            m_clientSocket.EndReceive(iar);
-            BeginReceiveData();
+            try
+            {
+                if (m_clientSocket.EndReceive(iar) > 0)
+                {
+                    BeginReceiveData();
+                    return;
+                }
+                LoseConnection("closed by the server");
+            }
+            catch (Exception e)
+            {
+                LoseConnection(e.Message);
+            }
+        }
+
+        /// <summary>
+        /// The XTrace server went away: later trace lines are dropped, as when there was no server
+        /// </summary>
+        private void LoseConnection(string sReason)
+        {
+            if (eConnectState == EConnectionState.NotConnected)
+                return;
+            eConnectState = EConnectionState.NotConnected;
+            UnityEngine.Debug.LogWarning(string.Format("Client connection lost: {0} {1}", sReason, sXTraceServerIP));
+            m_clientSocket.Close();
         }
 
         // Start of preparing XTrace functions
@@ -431,12 +454,26 @@ namespace TPManagedDLL
 
         private void XTraceSendMessage(byte[] msgArray, int len)
         {
-            m_clientSocket.BeginSend(msgArray, 0, len, SocketFlags.None, new AsyncCallback(EndSend), msgArray);
+            try
+            {
+                m_clientSocket.BeginSend(msgArray, 0, len, SocketFlags.None, new AsyncCallback(EndSend), msgArray);
+            }
+            catch (Exception e)
+            {
+                LoseConnection(e.Message);
+            }
         }
 
         private void EndSend(IAsyncResult iar)
         {
-            m_clientSocket.EndSend(iar);
+            try
+            {
+                m_clientSocket.EndSend(iar);
+            }
+            catch (Exception e)
+            {
+                LoseConnection(e.Message);
+            }
         }
 
         // Update is called once per frame
