@@ -11,6 +11,9 @@ namespace RyanaTests
     /// <summary>Runs the host (example/) as the program starts, one process a scenario, with typed commands.</summary>
     public static class Host
     {
+        /// <summary>This test run's own loopback address for the XTrace viewer (the game's port 27027 there may be taken by another program).</summary>
+        public static readonly string ViewerAddress = "127.0.0." + (2 + Environment.ProcessId % 250);
+
         public static string Run(string commands, string prefs = null, IDictionary<string, string> env = null)
         {
             ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Ryana.dll") + "\"" + " --seed 7" + (prefs != null ? " --prefs \"" + prefs + "\"" : ""))
@@ -18,6 +21,7 @@ namespace RyanaTests
                 RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
             };
             psi.Environment["LANG"] = "en_US.UTF-8";
+            psi.Environment["XTRACE_SERVER_IP"] = ViewerAddress;
             if (env != null) foreach (var kv in env) psi.Environment[kv.Key] = kv.Value;
             using Process p = Process.Start(psi);
             var stderr = p.StandardError.ReadToEndAsync();
@@ -25,17 +29,19 @@ namespace RyanaTests
             p.StandardInput.Close();
             string output = p.StandardOutput.ReadToEnd();
             Assert.True(p.WaitForExit(120000), "host did not end");
+            Assert.Equal(0, p.ExitCode);
             return output;
         }
 
-        /// <summary>Runs the host while the XTrace viewer stand-in listens on 127.0.0.1:27027 (the game's port) and returns what the
-        /// viewer printed once it holds <paramref name="awaited"/> (other programs on this machine may send it traces too).</summary>
+        /// <summary>Runs the host while the XTrace viewer stand-in listens on <see cref="ViewerAddress"/>:27027 (the game's port) and returns
+        /// what the viewer printed once it holds <paramref name="awaited"/>.</summary>
         public static string WithViewer(string commands, string prefs, string awaited, out string output)
         {
             ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "XTraceServer.dll") + "\" 27027")
             {
                 RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
             };
+            psi.Environment["XTRACE_SERVER_IP"] = ViewerAddress;
             StringBuilder traces = new StringBuilder();
             using ManualResetEventSlim listening = new ManualResetEventSlim();
             using Process viewer = Process.Start(psi);
@@ -46,7 +52,7 @@ namespace RyanaTests
             try
             {
                 for (int i = 0; !listening.Wait(100); i++)
-                    Assert.False(viewer.HasExited || i > 300, "the viewer did not start listening on 127.0.0.1:27027");
+                    Assert.False(viewer.HasExited || i > 300, "the viewer did not start listening on " + ViewerAddress + ":27027");
                 output = Run(commands, prefs);
                 for (int i = 0; i < 100; i++, Thread.Sleep(100))
                     lock (traces) if (traces.ToString().Contains(awaited)) break;

@@ -65,7 +65,7 @@ namespace RyanaTests
     /// <summary>A level played through the host as the program starts: intro, menu, World 1, Play (the level loads at about 7 s and says GO! at about 10.5 s).</summary>
     public static class Level
     {
-        const string Prelude = "wait 4.5\nclick Canvas/Panel Buttons/Button Play\nwait 1\nclick Canvas/PanelWorlds/World 1/ButtonSelectWorld\nwait 0.5\nclick Canvas/PanelWorlds/ButtonPlay\n";
+        const string Prelude = "wait 6\nclick Canvas/Panel Buttons/Button Play\nclick Canvas/PanelWorlds/World 1/ButtonSelectWorld\nclick Canvas/PanelWorlds/ButtonPlay\n";
         /// <summary>Saved prefs of a player past the story and the tutorial, with sound and music on.</summary>
         public static readonly string[] Player = { "iDialogState=6", "Sound=1", "Music=1", "TutorialState=2" };
 
@@ -143,7 +143,8 @@ namespace RyanaTests
         [Fact]
         public void CoinsAndPunkCoinsCountFlyToTheHudAndChargeTheTurbo()
         {
-            List<Screen> s = Level.Play("wait 12\nshow\nwait 7\nshow\nwait 1\nshow\n");
+            List<Screen> s = Level.Play("wait 12\nshow\nwait 7\nshow\nwait 1\nshow\ntap Escape\nclick Canvas/Panel Pause/Panel/Button EXIT\nwait 4\n" +
+                "click Canvas/Panel Buttons/Button Shop\nwait 0.1\nclick Canvas/Panel Shop/Tab Profile\nwait 0.1\nshow\n");
             Assert.Contains(s[0].World, w => w.Name == "MonedaUIFX(Clone)");
             Assert.True(s[1].Number("CoinsText") > s[0].Number("CoinsText") && s[0].Number("CoinsText") > 0);
             Assert.Equal(("0", "1"), (s[1].Text("CoinsPunkText"), s[2].Text("CoinsPunkText")));
@@ -153,6 +154,8 @@ namespace RyanaTests
             Assert.Equal(s[1].Number("CoinsText") / 20f, s[1].Alpha("TurboImage"), 2);
             Assert.Equal(s[1].Alpha("TurboImage") + .25f, s[2].Alpha("TurboImage"), 2);
             Assert.StartsWith("turboOff", s[2].Image("TurboImage"));
+            // The profile adds up the coins gained
+            Assert.Equal((s[2].Text("CoinsText"), "1"), (s[3].Text("Total Money"), s[3].Text("Total Money Punk")));
         }
 
         [Fact]

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace RyanaTests
@@ -116,6 +119,23 @@ show
         }
 
         [Fact]
+        public void ControllerBuysTheLastShopItemStaysPutWhenEveryButtonIsDisabledAndOpensALetter()
+        {
+            const string Step = "axis x360 Vertical Axis 1\nwait 0.02\naxis x360 Vertical Axis 0\nwait 0.3\n";
+            string prefs = Host.Prefs("iPlayerXPLevel=3", "iCurrentCoinsPunk=10");
+            // Tab Powerups, two steps past the disabled buttons to the last one, buy it, then a step with no button that can take it;
+            // back to the tabs, one step to Letters, open the first letter, then B twice
+            string[] s = Shows(Host.Run(Menu + "joystick on\n" + Shop + "wait 0.2\naxis x360 Vertical Axis -1\nwait 0.2\naxis x360 Vertical Axis 0\nwait 0.3\n" +
+                "tap x360 Button A\nwait 0.3\n" + Step + Step + "tap x360 Button A\nwait 0.3\n" + Step + "show\ntap x360 Button B\nwait 0.3\n" + Step +
+                "tap x360 Button A\nwait 0.3\ntap x360 Button A\nwait 0.3\nshow\ntap x360 Button B\nwait 0.3\ntap x360 Button B\nwait 0.3\nshow\n", prefs));
+            Assert.Contains("button " + Items + "Powerups/Grid/Item Powerups3/Button comprarPowerups3 (disabled) (selected)", s[0]);
+            Assert.DoesNotContain("comprarPowerups4", s[0]);
+            Assert.Contains("Panel Read Letters/Letter/Letter Text: Dear Mum,", s[1]);
+            Assert.Contains("panel Canvas/Panel Buttons", s[2]);
+            Assert.Contains("int\tPowerup3\t1", Saved(prefs));
+        }
+
+        [Fact]
         public void LeaderboardScreenShowsTheSavedScore()
         {
             string[] s = Shows(Host.Run(Menu + Shop + "click Canvas/Panel Shop/Tab Profile\nwait 0.1\nshow\n", Host.Prefs("Score_00=5400", "Score_01=1200")));
@@ -164,6 +184,16 @@ show
             string traces = Host.WithViewer(Menu, Host.Prefs("iCurrentCoins=" + coins), mine, out _);
             Assert.Contains("GameMngr | #>InitializeTPGameManager", traces);
             Assert.Contains(mine, traces);
+
+            // A viewer that hangs up: the game goes on to the end of its commands, its later lines dropped
+            TcpListener viewer = new TcpListener(IPAddress.Parse(Host.ViewerAddress), 27027);
+            viewer.Start();
+            Task hangUp = viewer.AcceptSocketAsync().ContinueWith(t => t.Result.Close());
+            string output = Host.Run(Menu + "click Canvas/Panel Buttons/Button Options\nwait 1\nclick Canvas/Panel Options/Button BACK\nwait 1\nshow\n");
+            viewer.Stop();
+            Assert.True(hangUp.IsCompletedSuccessfully);
+            Assert.DoesNotContain("! ", output);
+            Assert.Contains("button Canvas/Panel Buttons/Button Play", output);
         }
 
         [Fact]
