@@ -78,8 +78,7 @@ public static class LevelScene
         foreach (string n in new[] { "Missile", "CoinMagnet", "MessageMagnet" }) Image(icons, "UIIconPowerUp" + n, "Icon" + n);
 
         GameObject count = Ui("Panel Countdown", canvas).Inactive();
-        count.Add<AudioSource>(); FillClips(count.Add<CountdownController>()); count.Add<CountdownLabel>();
-        Text(count.transform, "CountdownText");
+        count.Add<AudioSource>(); FillClips(count.Add<CountdownController>());
         count.Add<Animator>(a => a.runtimeAnimatorController = new RuntimeAnimatorController("Countdown").State("Count", 4).State("Done", 1, true).Transition("Count", "Done")
             .Event("Count", 0, "PlayCount").Event("Count", 1, "PlayCount").Event("Count", 2, "PlayCount").Event("Count", 3, "Go").Event("Count", 3, "StartGame"));
         Transform ribbon = Image(canvas, "LevelNameRibbon", "LevelRibbon").transform;
@@ -140,16 +139,6 @@ public static class LevelScene
         Text(bubble, "DlgText").gameObject.Add<TPLocalizedText>();
         Btn(bubble, "DlgContinueButton", d.OnPressedContinue, "MenuContinue");
     }
-}
-
-/// <summary>What the countdown's clips show: 3, 2, 1, GO! (on its animation events).</summary>
-class CountdownLabel : MonoBehaviour
-{
-    int m_iCount;
-    void OnEnable() { m_iCount = 3; }
-    void PlayCount() { Show((m_iCount--).ToString()); }
-    void Go() { Show("GO!"); }
-    void Show(string s) { GetComponentInChildren<UnityEngine.UI.Text>().text = s; }
 }
 
 public static class LevelAssets

@@ -62,7 +62,7 @@ namespace RyanaTests
         }
     }
 
-    /// <summary>A level played through the host as the program starts: intro, menu, World 1, Play (the level loads at about 7 s and says GO! at about 10.5 s).</summary>
+    /// <summary>A level played through the host as the program starts: intro, menu, World 1, Play (the level loads at about 7 s and the game starts at about 10.5 s).</summary>
     public static class Level
     {
         const string Prelude = "wait 6\nclick Canvas/Panel Buttons/Button Play\nclick Canvas/PanelWorlds/World 1/ButtonSelectWorld\nclick Canvas/PanelWorlds/ButtonPlay\n";
@@ -95,21 +95,22 @@ namespace RyanaTests
         }
     }
 
-    /// <summary>Level jobs 1-13 of DESIGN.md, one host run each (seed 7), asserting what the player sees or what is saved.</summary>
+    /// <summary>The level played: start, riding, flying, coins, letters, power-ups, shots, hazards, turbo, pause, tutorial, objectives and game over; one host run each (seed 7), asserting what the player sees or what is saved.</summary>
     public class LevelTests
     {
         [Fact]
         public void StartCountsDownThenShowsTheLevelNameAndTheHudHoldsTheObjectives()
         {
-            List<Screen> s = Level.Play("wait 1.5\nshow\nwait 1\nshow\nwait 1\nshow\nwait 1\nshow\n");
+            List<Screen> s = Level.Play("wait 1.5\nshow\nwait 1\nshow\nwait 1\nshow\nwait 1\nshow\nwait 1\nshow\n");
             Assert.All(s, x => Assert.Equal("level 1", x.Scene));
-            Assert.Equal(new[] { "3", "2", "1", "GO!" }, s.Select(x => x.Text("CountdownText")));
+            Assert.All(s.Take(3), x => Assert.Contains("Canvas/Panel Countdown", x.Panels));
+            Assert.DoesNotContain("Canvas/Panel Countdown", s[4].Panels);  // a second after the start
             Assert.Null(s[0].Text("LevelNameRibbon/LevelNameText"));
             Assert.Equal("The Docks", s[3].Text("LevelNameRibbon/LevelNameText"));
             Assert.Equal(("1000", "0/5", "0", "0", "0"), (s[0].Text("RunDistanceObjective"), s[0].Text("MessagesDeliveredNumber"), s[0].Text("CoinsText"), s[0].Text("XPNumber"), s[0].Text("RunDistance")));
             Assert.Equal(1, s[0].Bar("LifeBar"));
             Assert.Equal((0, 0), (s[2].X, s[2].Y));  // still during the countdown
-            Assert.True(s[3].X > 0);                 // riding after GO!
+            Assert.True(s[3].X > 0);                 // riding once the game has started
         }
 
         [Fact]
@@ -285,7 +286,8 @@ namespace RyanaTests
                 Assert.Equal(over.Text("RunDistance"), over.Text("Panel Game Over/Panel/Distance"));
                 Assert.Equal(("0", "0", "0"), (over.Text("TotalMensajesNumber"), over.Text("PlayerCoinsNumber"), over.Text("PlayerCoinsPunkNumber")));
             }
-            Assert.Equal(("level 1", "3", "0"), (s[1].Scene, s[1].Text("CountdownText"), s[1].Text("RunDistance")));
+            Assert.Equal(("level 1", "0"), (s[1].Scene, s[1].Text("RunDistance")));
+            Assert.Contains("Canvas/Panel Countdown", s[1].Panels);
             Assert.DoesNotContain("Canvas/Panel Game Over", s[1].Panels);
             Assert.Equal("menu", s[3].Scene);
             Assert.Contains("Canvas/Panel Shop", s[3].Panels);
