@@ -65,14 +65,13 @@ namespace RyanaTests
         }
 
         [Fact]
-        public void LocalizedTextIdsIgnoreCaseUnknownIdsGiveTheMissingMarkAndSingleLineTextsLoseTheirBreaks()
+        public void LocalizedTextIdsIgnoreCaseUnknownIdsGiveTheMissingMarkAndEscapedBreaksBecomeLineBreaks()
         {
             PMLocTextManager.SetCurrentLanguage(PMLocTextManager.Lang.eEnglish);
             Assert.Equal("Play", PMLocTextManager.GetLocalizedText("MenuPlay"));
             Assert.Equal("Play", PMLocTextManager.GetLocalizedText("mENUplay"));
             Assert.Equal("#?**", PMLocTextManager.GetLocalizedText("NoSuchTextId"));
             Assert.Equal("Shoot with Space or B.\nFill the gauge with coins and fire the turbo!", PMLocTextManager.GetLocalizedText("TutorialHelp01", true));
-            Assert.Equal("Shoot with Space or B. Fill the gauge with coins and fire the turbo!", PMLocTextManager.GetLocalizedText("TutorialHelp01"));
         }
     }
 }

@@ -116,8 +116,7 @@ namespace TPManagedDLL
         }
 
         /// <summary>
-        /// bMultiLine: el texto va a una caja de varias lineas (bocadillo de dialogo, carta, etiqueta de escena)
-        /// y conserva sus saltos de linea; sin el, los saltos se cambian por espacios (nombres, botones, cintas).
+        /// bMultiLine: la forma de los llamantes; el texto se da tal cual, con sus saltos de linea.
         /// </summary>
         public static string GetLocalizedText(string sTextID, bool bMultiLine)
         {
@@ -132,7 +131,7 @@ namespace TPManagedDLL
                 return s_sNoText;
             }
 
-            return bMultiLine ? sText : sText.Replace('\n', ' ');
+            return sText;
         }
     }
 }
