@@ -8,7 +8,7 @@ using Xunit;
 
 namespace RyanaTests
 {
-    /// <summary>Menu and whole-game jobs (14-24), each through the host as the program starts: intro, then the menu at 4 s.</summary>
+    /// <summary>The menu and the whole game: options, world map, shop, letters, controller, standings, texts, intro, Google Play, traces and saved progress; each through the host as the program starts: intro, then the menu at 4 s.</summary>
     public class MenuTests
     {
         const string Menu = "wait 4\n", Shop = "click Canvas/Panel Buttons/Button Shop\nwait 0.1\n";
