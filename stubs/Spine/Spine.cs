@@ -1,14 +1,12 @@
 // Stand-in of the Spine runtime for Unity (Spine.Unity), written from the calls that the game
 // makes: a skeleton data asset holding the atlases of the player's skins, and the animator that
-// rebuilds its skeleton from them. Nothing is drawn.
+// holds it. Nothing is drawn.
 using UnityEngine;
 
 namespace Spine
 {
     public class SkeletonData
     {
-        public readonly Spine.Unity.AtlasAsset[] atlases;
-        internal SkeletonData(Spine.Unity.AtlasAsset[] atlases) { this.atlases = atlases; }
     }
 }
 
@@ -22,23 +20,18 @@ namespace Spine.Unity
     public class SkeletonDataAsset : ScriptableObject
     {
         public AtlasAsset[] atlasAssets = new AtlasAsset[0];
-        private SkeletonData m_skeletonData;
-        public void Clear() { m_skeletonData = null; }
+        public void Clear() { }
         public SkeletonData GetSkeletonData(bool quiet)
         {
-            if (m_skeletonData == null) m_skeletonData = new SkeletonData((AtlasAsset[])atlasAssets.Clone());
-            return m_skeletonData;
+            return new SkeletonData();
         }
     }
 
     public class SkeletonAnimator : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset;
-        /// <summary>The skeleton in use, rebuilt by Initialize from the data asset's atlases.</summary>
-        public SkeletonData skeleton { get; private set; }
         public void Initialize(bool overwrite)
         {
-            if (overwrite || skeleton == null) skeleton = skeletonDataAsset.GetSkeletonData(false);
         }
     }
 }

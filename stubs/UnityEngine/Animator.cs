@@ -8,8 +8,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
-
     /// <summary>The controller asset, built by the host.</summary>
     public class RuntimeAnimatorController : Object
     {
@@ -69,18 +67,13 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string m_sLayer, m_sName;
-        public float length { get; internal set; }
-        public float normalizedTime { get; internal set; }
         public int fullPathHash { get { return Animator.StringToHash(m_sLayer + "." + m_sName); } }
-        public int shortNameHash { get { return Animator.StringToHash(m_sName); } }
         public bool IsName(string name) { return name == m_sName || name == m_sLayer + "." + m_sName; }
     }
 
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
-        public AnimatorUpdateMode updateMode;
-        public float speed = 1f;
         [NonSerialized] readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
         [NonSerialized] readonly HashSet<string> m_triggers = new HashSet<string>();
         [NonSerialized] readonly Dictionary<Type, StateMachineBehaviour> m_behaviours = new Dictionary<Type, StateMachineBehaviour>();
@@ -102,7 +95,6 @@ namespace UnityEngine
         public void SetTrigger(string name) { m_triggers.Add(name); }
         public void ResetTrigger(string name) { m_triggers.Remove(name); }
 
-        public void Play(string stateName) { Play(stateName, -1, 0f); }
         public void Play(string stateName, int layer, float normalizedTime)
         {
             if (runtimeAnimatorController == null) return;
@@ -121,7 +113,7 @@ namespace UnityEngine
 
         AnimatorStateInfo Info()
         {
-            return new AnimatorStateInfo { m_sLayer = runtimeAnimatorController.m_sLayerName, m_sName = m_state.m_sName, length = m_state.m_fLength, normalizedTime = m_state.m_fLength > 0 ? m_fTime / m_state.m_fLength : 1f };
+            return new AnimatorStateInfo { m_sLayer = runtimeAnimatorController.m_sLayerName, m_sName = m_state.m_sName };
         }
 
         void EnsureState()
@@ -153,7 +145,7 @@ namespace UnityEngine
             EnsureState();
             if (m_state == null) return;
             RuntimeAnimatorController.StateDef st = m_state;
-            float dt = (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
+            float dt = Time.deltaTime;
             float from = m_fTime;
             m_fTime += dt;
             foreach (var ev in st.m_events.ToArray())

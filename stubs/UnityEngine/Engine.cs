@@ -1,6 +1,6 @@
 // Stand-in of the Unity engine's player loop, written from the calls that the game makes:
 // object life cycle (Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable,
-// OnDestroy), coroutines, Invoke, Destroy at the end of the frame, scene loading and the
+// OnDestroy), coroutines, Destroy at the end of the frame, scene loading and the
 // copying of hierarchies by Instantiate. Engine is the host's side: it registers scenes and
 // assets and advances frames; the game never calls it.
 using System;
@@ -64,7 +64,6 @@ namespace UnityEngine
             StartPending();
             EventSystems.EventSystem.Process();
             ForEachBehaviour(mb => mb.m_bStarted, mb => CallMessage(mb, "Update", null));
-            ForEachBehaviour(mb => mb.m_invokes.Count > 0, RunInvokes);
             foreach (GameObject go in LiveObjects())
                 foreach (MonoBehaviour mb in go.m_components.OfType<MonoBehaviour>().ToArray())
                     TickCoroutines(mb);
@@ -75,7 +74,6 @@ namespace UnityEngine
                 if (d.Key <= Time.time) { s_destroys.Remove(d); DestroyNow(d.Value); }
             if (s_pendingLoad != null) AdvanceSceneLoad();
             Input.EndFrame();
-            PlayerPrefs.Flush();
         }
 
         /// <summary>Start, before the first Update (and physics step) of each behaviour, and before the host's clicks reach it.</summary>
@@ -89,12 +87,6 @@ namespace UnityEngine
                 foreach (Component c in go.m_components.ToArray())
                     if (c is MonoBehaviour mb && mb.m_bAwoken && mb.m_bEnabled && !mb.m_bDestroyed && go.activeInHierarchy && filter(mb)) action(mb);
             }
-        }
-
-        static void RunInvokes(MonoBehaviour mb)
-        {
-            foreach (var inv in mb.m_invokes.ToArray())
-                if (inv.Key <= Time.time) { mb.m_invokes.Remove(inv); CallMessage(mb, inv.Value, null); }
         }
 
         static void TickCoroutines(MonoBehaviour mb)
@@ -230,8 +222,7 @@ namespace UnityEngine
             if (m == null) return;
             try
             {
-                object ret = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg });
-                if (ret is IEnumerator routine) mb.StartCoroutine(routine);
+                m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg });
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
         }
@@ -280,10 +271,7 @@ namespace UnityEngine
             switch (m_wait)
             {
                 case WaitForSeconds w: return Time.time >= m_fWaitUntil;
-                case WaitForSecondsRealtime w: return Time.realtimeSinceStartup >= m_fWaitUntil;
                 case WaitUntil w: return w.m_predicate();
-                case Coroutine c: return c.m_bDone;
-                case AsyncOperation a: return a.isDone;
                 default: return Engine.FrameCount >= m_iReadyFrame;
             }
         }
@@ -303,11 +291,9 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
-                if (y is IEnumerator nested) { m_stack.Push(nested); continue; }
                 m_wait = y;
                 m_iReadyFrame = Engine.FrameCount + 1;
                 if (y is WaitForSeconds ws) m_fWaitUntil = Time.time + ws.m_fSeconds;
-                if (y is WaitForSecondsRealtime wr) m_fWaitUntil = Time.realtimeSinceStartup + wr.m_fSeconds;
                 if (y is WaitUntil wu && wu.m_predicate()) continue;
                 return;
             }
@@ -316,8 +302,6 @@ namespace UnityEngine
 
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float m_fSeconds; public WaitForSeconds(float seconds) { m_fSeconds = seconds; } }
-    public sealed class WaitForSecondsRealtime : YieldInstruction { internal readonly float m_fSeconds; public WaitForSecondsRealtime(float time) { m_fSeconds = time; } }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitUntil : YieldInstruction { internal readonly Func<bool> m_predicate; public WaitUntil(Func<bool> predicate) { m_predicate = predicate; } }
 
     public class AsyncOperation : YieldInstruction
@@ -338,7 +322,6 @@ namespace UnityEngine
         public static float unscaledTime { get { return s_fUnscaledTime; } }
         public static float unscaledDeltaTime { get { return s_fUnscaledDelta; } }
         public static float realtimeSinceStartup { get { return s_fUnscaledTime; } }
-        public static int frameCount { get { return Engine.FrameCount; } }
         internal static void Advance(float dt)
         {
             s_fUnscaledDelta = dt;
@@ -355,8 +338,6 @@ namespace UnityEngine.SceneManagement
     {
         internal int m_iIndex;
         public string name { get { return Engine.SceneName(m_iIndex); } }
-        public int buildIndex { get { return m_iIndex; } }
-        public bool isLoaded { get { return m_iIndex >= 0; } }
         public GameObject[] GetRootGameObjects() { return Engine.SceneRoots(m_iIndex).ToArray(); }
     }
 
@@ -364,7 +345,6 @@ namespace UnityEngine.SceneManagement
     {
         public static Scene GetActiveScene() { return new Scene { m_iIndex = Engine.s_iActiveScene }; }
         public static void LoadScene(string sceneName) { Engine.RequestLoad(Engine.SceneIndex(sceneName), false); }
-        public static void LoadScene(int sceneBuildIndex) { Engine.RequestLoad(sceneBuildIndex, false); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.RequestLoad(Engine.SceneIndex(sceneName), true); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Engine.RequestLoad(sceneBuildIndex, true); }
     }

@@ -43,7 +43,6 @@ namespace UnityEngine
         {
             get { return m_bActiveSelf && !m_bDestroyed && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy); }
         }
-        public bool CompareTag(string tag) { return m_sTag == tag; }
 
         public void SetActive(bool value)
         {
@@ -117,18 +116,13 @@ namespace UnityEngine
         [NonSerialized] internal GameObject m_gameObject;
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject.transform; } }
-        public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
+        public string tag { get { return m_gameObject.tag; } }
         public override string name { get { return m_gameObject != null ? m_gameObject.name : base.name; } set { if (m_gameObject != null) m_gameObject.name = value; else base.name = value; } }
-        public bool CompareTag(string tag) { return m_gameObject.CompareTag(tag); }
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -144,14 +138,12 @@ namespace UnityEngine
                 Engine.OnEnabledChanged(this);
             }
         }
-        public bool isActiveAndEnabled { get { return m_bEnabled && m_gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         [NonSerialized] internal bool m_bAwoken, m_bStarted, m_bEnableCalled;
         [NonSerialized] internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
-        [NonSerialized] internal readonly List<KeyValuePair<float, string>> m_invokes = new List<KeyValuePair<float, string>>();
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -160,10 +152,6 @@ namespace UnityEngine
             co.Step();
             return co;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_bDone = true; }
-        public void StopAllCoroutines() { foreach (Coroutine co in m_coroutines) co.m_bDone = true; }
-        public void Invoke(string methodName, float time) { m_invokes.Add(new KeyValuePair<float, string>(Time.time + time, methodName)); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
@@ -177,7 +165,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
         public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
         public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
-        public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler(value.x, value.y, value.z); } }
         public Vector3 lossyScale
         {
             get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
@@ -187,7 +174,6 @@ namespace UnityEngine
             get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
             set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
         public Vector3 position
         {
             get { return m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition); }
@@ -200,9 +186,6 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(s.x != 0 ? v.x / s.x : 0, s.y != 0 ? v.y / s.y : 0, s.z != 0 ? v.z / s.z : 0);
         }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
         public Transform root { get { return m_parent == null ? this : m_parent.root; } }
@@ -235,21 +218,19 @@ namespace UnityEngine
             return t;
         }
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
         public void Translate(Vector3 translation, Space relativeTo)
         {
-            position += relativeTo == Space.World ? translation : rotation * translation;
+            position += rotation * translation;
         }
         public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
             Quaternion q = Quaternion.Euler(eulers.x, eulers.y, eulers.z);
-            if (relativeTo == Space.Self) m_localRotation = m_localRotation * q;
-            else rotation = q * rotation;
+            m_localRotation = m_localRotation * q;
         }
         public IEnumerator GetEnumerator() { return m_children.ToList().GetEnumerator(); }
     }
 
-    public enum Space { World, Self }
+    public enum Space { Self }
 }

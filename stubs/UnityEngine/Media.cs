@@ -22,7 +22,6 @@ namespace UnityEngine
         public bool mute;
         public bool loop;
         public int priority = 128;
-        public float pitch = 1f;
         [NonSerialized] bool m_bPlaying;
         [NonSerialized] float m_fStart;
 
@@ -32,8 +31,6 @@ namespace UnityEngine
         }
         public void Play() { m_bPlaying = clip != null; m_fStart = Time.unscaledTime; }
         public void Stop() { m_bPlaying = false; }
-        public void Pause() { m_bPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
@@ -112,13 +109,10 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         void Authenticate(Action<bool> callback);
-        bool authenticated { get; }
-        string userName { get; }
     }
 
     public interface ISocialPlatform
     {
-        ILocalUser localUser { get; }
         void ShowAchievementsUI();
         void ShowLeaderboardUI();
     }
@@ -128,9 +122,7 @@ namespace UnityEngine.SocialPlatforms
     {
         class LocalUser : ILocalUser
         {
-            public bool authenticated { get; private set; }
-            public string userName { get { return "Local User"; } }
-            public void Authenticate(Action<bool> callback) { authenticated = true; callback(true); }
+            public void Authenticate(Action<bool> callback) { callback(true); }
         }
         readonly LocalUser m_user = new LocalUser();
         public ILocalUser localUser { get { return m_user; } }

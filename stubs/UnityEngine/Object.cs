@@ -15,7 +15,6 @@ namespace UnityEngine
         [NonSerialized] private readonly int m_iID = s_iNextID++;
 
         public virtual string name { get { return m_sName; } set { m_sName = value ?? ""; } }
-        public int GetInstanceID() { return m_iID; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_bDestroyed; }
@@ -42,11 +41,8 @@ namespace UnityEngine
         public static Object Instantiate(Object original) { return Instantiate(original, null, false, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Instantiate(original, null, true, t => { t.position = position; t.rotation = rotation; }); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Instantiate(original, parent, true, t => { t.position = position; t.rotation = rotation; }); }
-        public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false, null); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 
         static Object Instantiate(Object original, Transform parent, bool bPlaced, Action<Transform> place)
         {
@@ -81,7 +77,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 }

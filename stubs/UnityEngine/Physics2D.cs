@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Force }
 
     public sealed class Rigidbody2D : Component
     {
@@ -24,12 +24,10 @@ namespace UnityEngine
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
             m_bSleeping = false;
-            if (mode == ForceMode2D.Impulse) velocity += force / mass;
-            else m_force += force;
+            m_force += force;
         }
         public void Sleep() { m_bSleeping = true; velocity = Vector2.zero; angularVelocity = 0; }
         public void WakeUp() { m_bSleeping = false; }
-        public bool IsSleeping() { return m_bSleeping; }
 
         internal void Integrate(float dt)
         {
@@ -48,7 +46,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         public Rigidbody2D attachedRigidbody
         {
             get { for (Transform t = transform; t != null; t = t.parent) { Rigidbody2D rb = t.GetComponent<Rigidbody2D>(); if (rb != null) return rb; } return null; }
@@ -60,7 +57,7 @@ namespace UnityEngine
             {
                 Vector3 s = transform.lossyScale;
                 Vector2 size = LocalSize;
-                return new Bounds(transform.TransformPoint(offset), new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), 0));
+                return new Bounds(transform.position, new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), 0));
             }
         }
     }
@@ -80,11 +77,8 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Vector2 relativeVelocity { get; internal set; }
     }
 
     public static class Physics2D
@@ -132,9 +126,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Vector2 v = (p.Value.attachedRigidbody?.velocity ?? Vector2.zero) - (p.Key.attachedRigidbody?.velocity ?? Vector2.zero);
-                    p.Key.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = p.Value, otherCollider = p.Key, relativeVelocity = v });
-                    if (!p.Value.m_bDestroyed) p.Value.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = p.Key, otherCollider = p.Value, relativeVelocity = -v });
+                    p.Key.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = p.Value });
+                    if (!p.Value.m_bDestroyed) p.Value.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = p.Key });
                 }
             }
         }

@@ -28,7 +28,6 @@ namespace UnityEngine
         }
         public static void SetAxis(string axisName, float value) { s_axes[axisName] = value; }
         public static void SetJoystickNames(params string[] names) { s_joysticks = names; }
-        public static void SetTouches(params Touch[] touches) { s_touches = touches; }
         internal static void EndFrame() { s_down.Clear(); s_up.Clear(); }
 
         static string KeyName(string name)
@@ -50,8 +49,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key.ToString()); }
         public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key.ToString()); }
         public static bool GetKey(string name) { return s_held.Contains(KeyName(name)); }
-        public static bool GetKeyDown(string name) { return s_down.Contains(KeyName(name)); }
-        public static bool GetKeyUp(string name) { return s_up.Contains(KeyName(name)); }
         public static bool GetButton(string buttonName) { return s_held.Contains(buttonName); }
         public static bool GetButtonDown(string buttonName) { return s_down.Contains(buttonName); }
         public static bool GetButtonUp(string buttonName) { return s_up.Contains(buttonName); }
@@ -59,14 +56,12 @@ namespace UnityEngine
         public static string[] GetJoystickNames() { return s_joysticks; }
         public static Touch[] touches { get { return s_touches; } }
         public static int touchCount { get { return s_touches.Length; } }
-        public static Touch GetTouch(int index) { return s_touches[index]; }
     }
 
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> s_values = new Dictionary<string, object>();
         static string s_sFile;
-        static bool s_bDirty;
 
         /// <summary>Host side: progress is loaded from and saved to this file.</summary>
         public static void UseFile(string path)
@@ -82,7 +77,6 @@ namespace UnityEngine
                 switch (p[0])
                 {
                     case "int": s_values[p[1]] = int.Parse(value, CultureInfo.InvariantCulture); break;
-                    case "float": s_values[p[1]] = float.Parse(value, CultureInfo.InvariantCulture); break;
                     default: s_values[p[1]] = value.Replace("\\n", "\n"); break;
                 }
             }
@@ -90,27 +84,20 @@ namespace UnityEngine
 
         public static void Save()
         {
-            s_bDirty = false;
             if (s_sFile == null) return;
             File.WriteAllLines(s_sFile, s_values.Select(kv =>
-                (kv.Value is int ? "int" : kv.Value is float ? "float" : "string") + "\t" + kv.Key + "\t" +
-                (kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : kv.Value.ToString().Replace("\n", "\\n"))));
+                (kv.Value is int ? "int" : "string") + "\t" + kv.Key + "\t" +
+                kv.Value.ToString().Replace("\n", "\\n")));
         }
-        internal static void Flush() { if (s_bDirty) Save(); }
 
         static T Get<T>(string key, T defaultValue) { return s_values.TryGetValue(key, out object v) && v is T t ? t : defaultValue; }
-        static void Set(string key, object value) { s_values[key] = value; s_bDirty = true; }
+        static void Set(string key, object value) { s_values[key] = value; }
         public static int GetInt(string key) { return Get(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static float GetFloat(string key) { return Get(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static string GetString(string key) { return Get(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static void SetString(string key, string value) { Set(key, value); }
-        public static bool HasKey(string key) { return s_values.ContainsKey(key); }
-        public static void DeleteAll() { s_values.Clear(); s_bDirty = true; }
     }
 
     public class TextAsset : Object
@@ -158,13 +145,11 @@ namespace UnityEngine
         {
             return s_assets.Where(a => a.Key.StartsWith(path.TrimEnd('/') + "/")).Select(a => a.Value).ToArray();
         }
-        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path).Select(o => As(o, typeof(T))).Where(o => o != null).Cast<T>().ToArray(); }
     }
 
     public static class Application
     {
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
         public static void Quit() { Engine.QuitRequested = true; }
         public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
 
@@ -197,8 +182,6 @@ namespace UnityEngine
         public static void LogWarning(object message) { Console.Error.WriteLine("[warning] " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("[error] " + message); }
         public static void LogException(Exception exception) { Console.Error.WriteLine("[exception] " + exception); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
         public static void Break() { }

@@ -10,7 +10,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum FontStyle { Normal, Bold }
 
     public sealed class RectTransform : Transform { }
 }
@@ -30,8 +30,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> m_listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { m_listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
-        public void RemoveAllListeners() { m_listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in m_listeners.ToArray()) a(); }
         internal override void CopyListeners() { m_listeners = new List<UnityAction>(m_listeners); }
     }
@@ -40,8 +38,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { m_listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_listeners.Remove(call); }
-        public void RemoveAllListeners() { m_listeners.Clear(); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in m_listeners.ToArray()) a(arg0); }
         internal override void CopyListeners() { m_listeners = new List<UnityAction<T0>>(m_listeners); }
     }
@@ -84,21 +80,18 @@ namespace UnityEngine.UI
     public abstract class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
     public class Text : Graphic
     {
         public string text = "";
         public FontStyle fontStyle;
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
     {
         public Sprite sprite;
         [NonSerialized] public Sprite overrideSprite;
-        public float fillAmount = 1f;
     }
 
     public class Selectable : Behaviour
@@ -131,13 +124,11 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        public class ScrollEvent : UnityEvent<float> { }
-        public ScrollEvent onValueChanged = new ScrollEvent();
         private float m_fValue;
         public float value
         {
             get { return m_fValue; }
-            set { float v = Mathf.Clamp01(value); if (v == m_fValue) return; m_fValue = v; onValueChanged.Invoke(v); }
+            set { float v = Mathf.Clamp01(value); m_fValue = v; }
         }
     }
 }
