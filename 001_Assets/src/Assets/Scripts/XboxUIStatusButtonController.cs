@@ -268,7 +268,7 @@ public class XboxUIStatusButtonController : MonoBehaviour {
             {
                 if (buttonSelected <= 0)
                 {
-                    buttonSelected = Mathf.Max(0, panelButtonList.Length - 1);
+                    buttonSelected = panelButtonList.Length - 1;
                 }
                 else
                 {
