@@ -258,13 +258,13 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
+        readonly IEnumerator m_routine;
         object m_wait;
         int m_iReadyFrame;
         float m_fWaitUntil;
         internal bool m_bDone;
 
-        internal Coroutine(IEnumerator routine) { m_stack.Push(routine); }
+        internal Coroutine(IEnumerator routine) { m_routine = routine; }
 
         internal bool IsReady()
         {
@@ -280,17 +280,11 @@ namespace UnityEngine
         {
             while (!m_bDone)
             {
-                IEnumerator top = m_stack.Peek();
                 bool bMore;
-                try { bMore = top.MoveNext(); }
+                try { bMore = m_routine.MoveNext(); }
                 catch (Exception e) { Debug.LogException(e); m_bDone = true; return; }
-                if (!bMore)
-                {
-                    m_stack.Pop();
-                    if (m_stack.Count == 0) { m_bDone = true; return; }
-                    continue;
-                }
-                object y = top.Current;
+                if (!bMore) { m_bDone = true; return; }
+                object y = m_routine.Current;
                 m_wait = y;
                 m_iReadyFrame = Engine.FrameCount + 1;
                 if (y is WaitForSeconds ws) m_fWaitUntil = Time.time + ws.m_fSeconds;

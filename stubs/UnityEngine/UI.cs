@@ -128,7 +128,7 @@ namespace UnityEngine.UI
         public float value
         {
             get { return m_fValue; }
-            set { float v = Mathf.Clamp01(value); m_fValue = v; }
+            set { m_fValue = Mathf.Clamp01(value); }
         }
     }
 }
