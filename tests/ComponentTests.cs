@@ -62,6 +62,7 @@ namespace RyanaTests
             b.SetActive(true);
             Assert.Same(c, PMUtils.FindObjectInChildren(root, "A/B/C", bDisableIfFound: true));
             Assert.False(c.activeSelf);
+            Assert.True(b.activeSelf);  // only the object found, not the path's parents
             Object.DestroyImmediate(root);
         }
 

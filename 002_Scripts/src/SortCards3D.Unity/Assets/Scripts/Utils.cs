@@ -17,7 +17,7 @@ namespace TPManagedDLL
             {
                 int firstDelimiter = sName.IndexOf('/');
                 string nextToSearch = sName.Substring(0, firstDelimiter);
-                GameObject parentToUse = FindObjectInChildren(oParent, nextToSearch, bRecurseChildren, bOnlyActive, bShowError, bDisableIfFound, iRecurseLevel + 1);
+                GameObject parentToUse = FindObjectInChildren(oParent, nextToSearch, bRecurseChildren, bOnlyActive, bShowError, false, iRecurseLevel + 1);
                 if (parentToUse == null)
                 {
                     if (bShowError)
@@ -31,7 +31,7 @@ namespace TPManagedDLL
                     return null;
                 }
                 string newsName = sName.Substring(firstDelimiter + 1);
-                return FindObjectInChildren(parentToUse, newsName, bRecurseChildren, bOnlyActive, bShowError, bDisableIfFound, iRecurseLevel + 1); ;
+                return FindObjectInChildren(parentToUse, newsName, bRecurseChildren, bOnlyActive, bShowError, bDisableIfFound, iRecurseLevel); ;
             }
 
             foreach (Transform child in oParent.transform)

@@ -121,7 +121,7 @@ namespace TPManagedDLL
         private double XTraceGetTime()
         {
             long tickDelta = System.Diagnostics.Stopwatch.GetTimestamp() - m_lStartTimeStamp;
-            double microsecs = tickDelta / 1000000.0;
+            double microsecs = tickDelta * 1000000.0 / System.Diagnostics.Stopwatch.Frequency;
 
             return microsecs;
         }
@@ -162,11 +162,11 @@ namespace TPManagedDLL
                 return;
             }
 
-            byte[] msgArray = new byte[2048];
             ushort[] uHeader = new ushort[32];
             int sPrefixByteCount = m_encoding.GetByteCount(sPrefix) + 2;
             int sTraceByteCount = m_encoding.GetByteCount(sTraceLine) + 2;
             int totalByteCount = 22 + sPrefixByteCount + sTraceByteCount;
+            byte[] msgArray = new byte[totalByteCount + 2];
             ulong[] uID = new ulong[2];
             double[] uTimeStamp = new double[2];
 
@@ -229,11 +229,11 @@ namespace TPManagedDLL
                 return;
             }
 
-            byte[] msgArray = new byte[2048];
             ushort[] uHeader = new ushort[32];
             int sTabByteCount = m_encoding.GetByteCount(sTabName) + 2;
             int sTraceByteCount = m_encoding.GetByteCount(sTraceLine) + 2;
             int totalByteCount = 22 + sTabByteCount + sTraceByteCount;
+            byte[] msgArray = new byte[totalByteCount + 2];
             ulong[] uID = new ulong[2];
             double[] uTimeStamp = new double[2];
 
@@ -296,12 +296,12 @@ namespace TPManagedDLL
                 return;
             }
 
-            byte[] msgArray = new byte[2048];
             ushort[] uHeader = new ushort[32];
             int sTabByteCount = m_encoding.GetByteCount(sTabName) + 2;
             int sPrefixByteCount = m_encoding.GetByteCount(sPrefix) + 2;
             int sTraceByteCount = m_encoding.GetByteCount(sTraceLine) + 2;
             int totalByteCount = 22 + sTabByteCount + sPrefixByteCount + sTraceByteCount;
+            byte[] msgArray = new byte[totalByteCount + 2];
             ulong[] uID = new ulong[2];
             double[] uTimeStamp = new double[2];
 
