@@ -51,7 +51,7 @@ public static class LevelScene
         gco.Add<LeaderboardsController>(); gco.Add<AudioSource>();
 
         Transform canvas = Ui("Canvas", null).transform;
-        canvas.gameObject.Add<UnityEngine.UI.Canvas>(); canvas.gameObject.Add<XboxUIButtonController>(x => x.buttonDelaySet = 10);
+        canvas.gameObject.Add<UnityEngine.UI.Canvas>(); canvas.gameObject.Add<XboxUIButtonController>(x => x.buttonDelaySet = .2f);
         // HUD; the icons are placed in world units of the camera's first view (the feedback FX fly to them)
         Transform hud = Ui("Panel Interface", canvas).transform;
         foreach (string bar in new[] { "LifeBar", "XPBar" })
@@ -221,7 +221,7 @@ public static class LevelAssets
         GameObject b = Sprited(type.ToString(), "EnemyBullet", .4f, .4f);
         b.Add<Rigidbody2D>(r => r.gravityScale = 0);
         b.Add<BoxCollider2D>(c => c.size = new Vector2(.4f, .4f));
-        b.Add<HazardController>(c => c.hazardType = type);
+        b.Add<HazardController>(c => { c.hazardType = type; c.hasDeathAnimation = c.hasDamageAnimation = true; });
         b.Add<Animator>(a => a.runtimeAnimatorController = s_hazard ??= HazardAnim("Hazard", "Idle"));
         b.Add<SelfDestruction>();
         return b;
@@ -257,6 +257,7 @@ public static class LevelAssets
             s.fireRate = 2.5f; s.bulletSpeed = 200;
         });
         hc.hazardType = (HazardType)t;
+        hc.hasDeathAnimation = hc.hasDamageAnimation = true;  // its animator has the Death and Damaged states
         hc.hasDamage2Animation = t == 4 || t == 7;
         // The electric light's animator is on its first child (HazardController reads GetChild(0)); IDLE = lit
         (t == 5 ? Go("Light", h.transform) : h).Add<Animator>(a => a.runtimeAnimatorController = t == 5 ? s_light ??= HazardAnim("ElectricLight", "IDLE", "OFF")

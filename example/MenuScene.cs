@@ -56,9 +56,9 @@ namespace RyanaHost
             ctl.Add<AudioSource>();
             GameMenuController g = ctl.Add<GameMenuController>(c => c.m_audioSourceBackgroundMusic = music);
             FillClips(g);
-            ctl.Add<XboxUIButtonController>(x => x.buttonDelaySet = 10);
-            XboxUIOptionsButtonController xo = ctl.Add<XboxUIOptionsButtonController>(x => { x.buttonDelaySet = 10; x.enabled = false; });
-            XboxUIStatusButtonController xs = ctl.Add<XboxUIStatusButtonController>(x => { x.buttonDelaySet = 10; x.buttonDelayScroll = 2; x.gameMenuController = g; x.enabled = false; });
+            ctl.Add<XboxUIButtonController>(x => x.buttonDelaySet = .2f);
+            XboxUIOptionsButtonController xo = ctl.Add<XboxUIOptionsButtonController>(x => { x.buttonDelaySet = .2f; x.enabled = false; });
+            XboxUIStatusButtonController xs = ctl.Add<XboxUIStatusButtonController>(x => { x.buttonDelaySet = .2f; x.buttonDelayScroll = 2; x.gameMenuController = g; x.enabled = false; });
             GooglePlayManager gp = ctl.Add<GooglePlayManager>();
 
             Transform canvas = Ui("Canvas", null).transform;
@@ -188,7 +188,7 @@ namespace RyanaHost
             foreach (Transform panel in new[] { grids[0].parent, grids[1].parent, profile, superior, grids[2].parent, letters }) xs.panelList.Add(panel.gameObject);
         }
 
-        /// <summary>A ShopItem with the children it looks up (all but the last get renamed by its Awake).</summary>
+        /// <summary>A ShopItem with the children it looks up (its Awake renames them).</summary>
         static void Item(Transform grid, int r)
         {
             ProductType type = (ProductType)s_items[r, 0];

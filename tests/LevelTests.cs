@@ -187,13 +187,15 @@ namespace RyanaTests
         [Fact]
         public void ShotsKillTheHazardsAheadAndExpire()
         {
-            List<Screen> s = Level.Play("wait 4\npress W\nwait 5\n" + string.Concat(Enumerable.Repeat("tap Space\nwait 0.3\nshow\n", 30)) + "wait 2\nshow\n");
+            List<Screen> s = Level.Play("wait 4\npress W\nwait 5\n" + string.Concat(Enumerable.Repeat("tap Space\nwait 0.3\nshow\n", 30)) + "wait 2\nshow\n" +
+                "click Canvas/Panel Interface/Button Shoot\nclick Canvas/Panel Interface/Button Shoot\nwait 0.1\nshow\n");
             Assert.Contains(s, x => x.Tagged("Bullet").Any());
             Assert.All(s, x => Assert.Equal(1, x.Bar("LifeBar")));  // flying the hazards' lane, never hit
             bool Hazard((string Tag, string, float, float Y) w) => (w.Tag == "Enemy" || w.Tag == "Gear" || w.Tag == "Wall") && Math.Abs(w.Y) < 1;
             int killed = s.Zip(s.Skip(1), (a, b) => a.World.Where(Hazard).Count(h => h.X > 2.5f && !b.World.Any(k => k.Name == h.Name && Hazard(k) && k.X > 0))).Sum();
             Assert.True(killed >= 2, "hazards that vanished ahead of the player: " + killed);
-            Assert.Empty(s[^1].Tagged("Bullet"));
+            Assert.Empty(s[^2].Tagged("Bullet"));
+            Assert.Single(s[^1].Tagged("Bullet"));  // the on-screen button fires once within the fire rate
         }
 
         [Fact]
@@ -208,10 +210,11 @@ namespace RyanaTests
         [Fact]
         public void ReadyTurboFiresOnVAndRidesFasterUntilItRunsOut()
         {
-            List<Screen> s = Level.Play("wait 27.5\nshow\nwait 2.5\nshow\ntap V\nwait 2.5\nshow\nwait 3\nshow\n");
-            Assert.Equal(new[] { "turboReady", "turboReady", "turboOn" }, s.Take(3).Select(x => x.Image("TurboImage")));
-            Assert.Equal("turboOff alpha 0.2", s[3].Image("TurboImage"));
-            int before = s[1].Number("RunDistance") - s[0].Number("RunDistance"), during = s[2].Number("RunDistance") - s[1].Number("RunDistance");
+            List<Screen> s = Level.Play("wait 27.5\nshow\nwait 2.5\nshow\ntap V\nwait 0.5\nclick Canvas/Panel Interface/Button Shoot\nwait 0.1\nshow\nwait 1.9\nshow\nwait 3\nshow\n");
+            Assert.Equal(new[] { "turboReady", "turboReady", "turboOn", "turboOn" }, s.Take(4).Select(x => x.Image("TurboImage")));
+            Assert.Equal("turboOff alpha 0.2", s[4].Image("TurboImage"));
+            Assert.Empty(s[2].Tagged("Bullet"));  // no shots during the turbo, not even from the on-screen button
+            int before = s[1].Number("RunDistance") - s[0].Number("RunDistance"), during = s[3].Number("RunDistance") - s[1].Number("RunDistance");
             Assert.True(during > 1.4 * before, before + " m then " + during + " m in 2.5 s");
         }
 

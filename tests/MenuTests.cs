@@ -75,12 +75,12 @@ show
         }
 
         [Fact]
-        public void ShopBuysWithCoinsSelectsTheModelUnlocksPowerUpsAndRefusesLowLevelOrMoney()
+        public void ShopBuysWithCoinsOrPunkCoinsSelectsTheModelUnlocksPowerUpsAndRefusesLowLevelOrMoney()
         {
             string prefs = Host.Prefs("iCurrentCoins=1000", "iCurrentCoinsPunk=5", "iPlayerXPLevel=3");
             string[] s = Shows(Host.Run(Menu + Shop + "click " + Items + "Custom/Grid/Item Custom1/Button comprarCustom1\nclick " + Items +
                 "Custom/Grid/Item Custom1/Button selectCustom1\nwait 0.1\nshow\nclick Canvas/Panel Shop/Tab Powerups\nwait 0.1\nclick " + Items +
-                "Powerups/Grid/Item Powerups1/Button comprarPowerups1\nwait 0.1\nshow\n", prefs));
+                "Powerups/Grid/Item Powerups1/Button comprarPowerups1\nwait 0.1\nshow\nclick " + Items + "Powerups/Grid/Item Powerups3/Button comprarPowerups3\nshow\n", prefs));
             Assert.Contains("Panel Superior/Money: 700", s[0]);
             Assert.Contains("OwnedCustom1: Selected", s[0]);
             Assert.Contains("Item Custom3/Unlock at levelCustom3: Unlocks at level 5", s[0]);
@@ -89,8 +89,11 @@ show
             Assert.Contains("OwnedPowerups1: Acquired", s[1]);
             Assert.Contains("Button comprarPowerups4/Text: Not enough", s[1]);
             Assert.Contains("Button comprarPowerups4 (disabled)", s[1]);
+            Assert.Contains("Panel Superior/MoneyPunk: 5\n", s[1]);
+            Assert.Contains("Panel Superior/Money: 500\n", s[2]);  // a punk coin price leaves the coins label as it was
+            Assert.Contains("Panel Superior/MoneyPunk: 0\n", s[2]);
             string saved = Saved(prefs);
-            foreach (string line in new[] { "iCurrentCoins\t500", "Model1\t1", "PlayerModelSelected\t1", "Powerup0\t1", "iCurrentCoinsPunk\t5" })
+            foreach (string line in new[] { "iCurrentCoins\t500", "Model1\t1", "PlayerModelSelected\t1", "Powerup0\t1", "iCurrentCoinsPunk\t0" })
                 Assert.Contains("int\t" + line + "\n", saved + "\n");
         }
 
@@ -123,9 +126,9 @@ show
         {
             const string Step = "axis x360 Vertical Axis 1\nwait 0.02\naxis x360 Vertical Axis 0\nwait 0.3\n";
             string prefs = Host.Prefs("iPlayerXPLevel=3", "iCurrentCoinsPunk=10");
-            // Tab Powerups, two steps past the disabled buttons to the last one, buy it, then a step with no button that can take it;
+            // The stick held back for two steps (one each 0.2 s) to Tab Powerups, two steps past the disabled buttons to the last one, buy it, then a step with no button that can take it;
             // back to the tabs, one step to Letters, open the first letter, then B twice
-            string[] s = Shows(Host.Run(Menu + "joystick on\n" + Shop + "wait 0.2\naxis x360 Vertical Axis -1\nwait 0.2\naxis x360 Vertical Axis 0\nwait 0.3\n" +
+            string[] s = Shows(Host.Run(Menu + "joystick on\n" + Shop + "wait 0.2\naxis x360 Vertical Axis -1\nwait 0.3\naxis x360 Vertical Axis 0\nwait 0.3\n" +
                 "tap x360 Button A\nwait 0.3\n" + Step + Step + "tap x360 Button A\nwait 0.3\n" + Step + "show\ntap x360 Button B\nwait 0.3\n" + Step +
                 "tap x360 Button A\nwait 0.3\ntap x360 Button A\nwait 0.3\nshow\ntap x360 Button B\nwait 0.3\ntap x360 Button B\nwait 0.3\nshow\n", prefs));
             Assert.Contains("button " + Items + "Powerups/Grid/Item Powerups3/Button comprarPowerups3 (disabled) (selected)", s[0]);

@@ -258,7 +258,7 @@ public class GameController : MonoBehaviour {
         int nCurrentLevel = TPGameManager.GetCurrentLevelNumber();
 
         // Pasar a escenas en tutorial
-        if (m_bInTutorial && m_iTutorialState == 1) {
+        if (m_bInTutorial) {
             m_fTimerTutorial += Time.unscaledDeltaTime;
 
             float scaleX = 1;
@@ -301,6 +301,7 @@ public class GameController : MonoBehaviour {
                     m_oPanelTutorial1.SetActive(true);
                     InterfaceController.Pause(true);
                     m_bInTutorial = true;
+                    m_fTimerTutorial = 0f;
                 }
             }
 
@@ -829,7 +830,7 @@ public class GameController : MonoBehaviour {
         // resize score
         GameObject[] oPunkcoins = GameObject.FindGameObjectsWithTag("CoinPunk");
         foreach (GameObject oPunkCoin in oPunkcoins) {
-            oPunkCoin.transform.localScale.Set(0.15f, 0.15f, 0.15f);
+            oPunkCoin.transform.localScale = new Vector3(0.15f, 0.15f, 0.15f);
         }
     }
     #endregion

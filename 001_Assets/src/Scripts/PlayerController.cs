@@ -457,18 +457,18 @@ public class PlayerController : MonoBehaviour {
 			GameObject oShotPrefab = bMissile ? MissilePrefab : BulletPrefab;
 
 			float fTime = Time.time;
-			if ((fTime - shootingTime > fireRate) || (shootingTime == 0.0f)) {
+			if ((turboTimer <= 0.0f) && ((fTime - shootingTime > fireRate) || (shootingTime == 0.0f))) {
 				GetComponentInChildren<Animator> ().SetTrigger ("Attack");
 
 				SoundSourceManager.Instance.PlayOneShoot (GameSounds.Instance.soundPlayerShoot, GameSounds.Instance.volSoundPlayerShoot);
 				shootingTime = fTime;
+
+				GameObject Shoot = Instantiate(oShotPrefab, ShootPosition.position, Quaternion.identity);
+
+				// Impulso en X (cubrir el lag de los proyectiles)
+				float fShootForceX = 150.0f;
+				Shoot.GetComponent<Rigidbody2D>().AddForce(Vector2.right * fShootForceX);
 			}
-
-			GameObject Shoot = Instantiate(oShotPrefab, ShootPosition.position, Quaternion.identity);
-
-			// Impulso en X (cubrir el lag de los proyectiles)
-			float fShootForceX = 150.0f;
-			Shoot.GetComponent<Rigidbody2D>().AddForce(Vector2.right * fShootForceX);
 		}
 	}
 	

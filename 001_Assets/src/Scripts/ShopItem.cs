@@ -91,7 +91,7 @@ public class ShopItem : MonoBehaviour
 		IconSelected = PMUtils.FindObjectInChildren(gameObject, "Icon selected");
 
 		//Change the name of the objects in question.
-		for (int i = 0; i < transform.childCount - 1; i++) 
+		for (int i = 0; i < transform.childCount; i++) 
 		{
 			Transform child = transform.GetChild(i);
 			if (child.name.Contains(m_sXTPrefix))
@@ -340,7 +340,7 @@ public class ShopItem : MonoBehaviour
 		else if( punkPrize > 0 && punkPrize <= playerCurrentCoinsPunk )
 		{
 			playerCurrentCoinsPunk = TPGameManager.SpendPlayerCurrentCoinsPunk( punkPrize );
-			m_oGameMenuController.StatusMoney.text = playerCurrentCoinsPunk.ToString();
+			m_oGameMenuController.StatusMoneyPunk.text = playerCurrentCoinsPunk.ToString();
             bBuyed = true;
 		}
 

@@ -32,8 +32,6 @@ public class HazardController : MonoBehaviour {
 
 	protected void Start()
 	{
-		hasDeathAnimation = true;
-		hasDamageAnimation = true;
 		Player = GameObject.FindGameObjectWithTag("Player");
 		gameController = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
 		interfaceController = GameObject.FindGameObjectWithTag("GameController").GetComponent<InterfaceController>();

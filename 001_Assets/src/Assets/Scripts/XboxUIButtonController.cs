@@ -55,7 +55,6 @@ public class XboxUIButtonController : MonoBehaviour {
             NavigateInMenus();
         }
 
-        previousTimeSinceStartup = Time.realtimeSinceStartup - 1;
         realTimeSinceStartup = Time.realtimeSinceStartup;
         deltaTime = (realTimeSinceStartup - previousTimeSinceStartup);
         previousTimeSinceStartup = realTimeSinceStartup;
@@ -152,8 +151,12 @@ public class XboxUIButtonController : MonoBehaviour {
         
     }
 
-    void MenuPreviousNextButton(int upDown)
+    void MenuPreviousNextButton(int upDown, int buttonFrom = -1)
     {
+        if (buttonFrom < 0)
+        {
+            buttonFrom = buttonSelected;
+        }
         //From up to down the menu
         if (upDown == 1)
         {
@@ -167,9 +170,9 @@ public class XboxUIButtonController : MonoBehaviour {
                 buttonSelected += 1;
             }
             
-            if (!buttonList[buttonSelected].interactable)
+            if (!buttonList[buttonSelected].interactable && buttonSelected != buttonFrom)
             {
-                MenuPreviousNextButton(1);
+                MenuPreviousNextButton(1, buttonFrom);
             }
         }
 
@@ -184,9 +187,9 @@ public class XboxUIButtonController : MonoBehaviour {
                 buttonSelected -= 1;
             }
 
-            if (!buttonList[buttonSelected].interactable)
+            if (!buttonList[buttonSelected].interactable && buttonSelected != buttonFrom)
             {
-                MenuPreviousNextButton(-1);
+                MenuPreviousNextButton(-1, buttonFrom);
             }
 
         }

@@ -27,7 +27,6 @@ public class XboxUIOptionsButtonController : MonoBehaviour {
             NavigateInMenus();
         }
 
-        previousTimeSinceStartup = Time.realtimeSinceStartup - 1;
         realTimeSinceStartup = Time.realtimeSinceStartup;
         deltaTime = (realTimeSinceStartup - previousTimeSinceStartup);
         previousTimeSinceStartup = realTimeSinceStartup;

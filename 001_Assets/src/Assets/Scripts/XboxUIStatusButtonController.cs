@@ -36,7 +36,6 @@ public class XboxUIStatusButtonController : MonoBehaviour {
 
         buttonSelectedAux = buttonSelected;
 
-        previousTimeSinceStartup = Time.realtimeSinceStartup - 1;
         realTimeSinceStartup = Time.realtimeSinceStartup;
         deltaTime = (realTimeSinceStartup - previousTimeSinceStartup);
         previousTimeSinceStartup = realTimeSinceStartup;
@@ -73,7 +72,7 @@ public class XboxUIStatusButtonController : MonoBehaviour {
                     panelWorldsNameList[a].color = new Color32(207, 229, 145, 255);
                 }
 
-                if(panelButtonList[buttonSelected].name.Contains("Select") && panelWorldsNameList.Length > 0)
+                if(panelButtonList.Length > 0 && panelButtonList[buttonSelected].name.Contains("Select") && panelWorldsNameList.Length > 0)
                 {
                     panelWorldsNameList[buttonSelected].color = new Color32(255, 79, 0, 255);
                 }

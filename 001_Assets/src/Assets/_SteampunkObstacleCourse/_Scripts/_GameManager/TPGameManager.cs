@@ -388,7 +388,7 @@ public class TPGameManager : Singleton<TPGameManager>
 		UpdateCurrentValues();
 		SetInModalScreenMessage(TPModalMessageType.eObjectiveComplete);
 		string locText = PMLocTextManager.GetLocalizedText("ObjectivePunkItemsAccomplished");
-		string strText=string.Format(locText,GetLevelPunkItemsGot(-1));
+		string strText=string.Format(locText,GetLevelObjectivePunkItems(-1));
 		TPGameManager.Instance.m_oUIObjectiveComplete.StartObjectiveCompleteFX(2,strText);
 	}
 	

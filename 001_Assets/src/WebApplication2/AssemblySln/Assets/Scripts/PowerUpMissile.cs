@@ -11,7 +11,7 @@ class PowerUpMissile : MonoBehaviour
     System.Collections.IEnumerator SelfDestructionTimer() {
 		
 		yield return new WaitForSeconds(20.0f);
-		DestroyImmediate(this);
+		DestroyImmediate(this.gameObject);
 	}
 	
 	void Update()
