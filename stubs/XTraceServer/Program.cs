@@ -1,5 +1,5 @@
 // Stand-in of the XTrace viewer (the trace window that XTrace4 connects to).
-// Written from the client's framing in 002_Scripts/.../XTrace4.cs, not from the real viewer:
+// Written from the client's framing in TPManagedDLL/XTrace4.cs, not from the real viewer:
 //   every message starts with a ushort (little endian) = total bytes of the message, header included.
 //   APPNAME (SendAppName): 12-byte header, ushorts [len, 0 (version), 0 (APPNAME), 1, 3, 7],
 //     then the UTF-16LE app name, null terminated.
