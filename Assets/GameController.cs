@@ -78,7 +78,7 @@ public class GameController : MonoBehaviour {
     UIDlgCharacter m_oUIDialogCharacterProtagonist;
     void Awake() {
 
-        XTrace4.XTRACEX(XTrace4.EVerbosity.eInfo7, "Game", m_sXTPrefix, "#>>>>>>>> GameController::Awake()");
+        XTrace4.XTRACEX(XTrace4.EVerbosity.Verbose, "Game", m_sXTPrefix, "#>>>>>>>> GameController::Awake()");
 
         Singleton<TPGameManager>.Instance.Wellcome();
 
@@ -136,12 +136,12 @@ public class GameController : MonoBehaviour {
         oUIFeedbackManager.enabled = true;
 
 
-        XTrace4.XTRACEX(XTrace4.EVerbosity.eInfo7, "Game", m_sXTPrefix, "#:LoadPlayer");
+        XTrace4.XTRACEX(XTrace4.EVerbosity.Verbose, "Game", m_sXTPrefix, "#:LoadPlayer");
         // Get prefab reference
         string sPlayerModelName = "PlayerModels/PlayerSkinGeneric"; // Comprobar en el inspector que sea la wue toca
         oPlayer = Instantiate(Resources.Load(sPlayerModelName, typeof(GameObject))) as GameObject;
 
-        XTrace4.XTRACEX(XTrace4.EVerbosity.eInfo7, "Game", m_sXTPrefix, "#><<<<<< GameController::Awake()");
+        XTrace4.XTRACEX(XTrace4.EVerbosity.Verbose, "Game", m_sXTPrefix, "#><<<<<< GameController::Awake()");
     }
 
     void OnDestroy()
@@ -155,7 +155,7 @@ public class GameController : MonoBehaviour {
     #region Custom methods
     void Start()
     {
-        XTrace4.XTRACEX(XTrace4.EVerbosity.eInfo7, "Game", m_sXTPrefix, "=>>>GameController::Start()");
+        XTrace4.XTRACEX(XTrace4.EVerbosity.Verbose, "Game", m_sXTPrefix, "=>>>GameController::Start()");
 
         // Referencias
         this.InterfaceController = this.GetComponent<InterfaceController>();
@@ -222,7 +222,7 @@ public class GameController : MonoBehaviour {
 
         moduleActive = -1;
         SpawnModule();
-        XTrace4.XTRACEX(XTrace4.EVerbosity.eInfo7, "Game", m_sXTPrefix, "#<<<GameController::Start()");
+        XTrace4.XTRACEX(XTrace4.EVerbosity.Verbose, "Game", m_sXTPrefix, "#<<<GameController::Start()");
     }
 
     void Update()
@@ -899,11 +899,11 @@ public class GameController : MonoBehaviour {
                 bFoundIt = true;
                 XTrace4.XTRACEX("Game", m_sXTPrefix, "#:Encontrado Harzard Modules: " + oGameObject.name);
                 if ( oGameObject.transform.localScale != Vector3.one ) {
-                    XTrace4.XTRACEX(XTrace4.EVerbosity.eInfo2, "Game", m_sXTPrefix, "#!Error:(GetHazardModulesFromScene) La escala debería ser 1,1,1 " + oGameObject.transform.localScale.ToString() );
+                    XTrace4.XTRACEX(XTrace4.EVerbosity.Log, "Game", m_sXTPrefix, "#!Error:(GetHazardModulesFromScene) La escala debería ser 1,1,1 " + oGameObject.transform.localScale.ToString() );
                 }
                 Vector3 vcParentPos = oGameObject.transform.position;
                 if ( Vector3.Distance( vcParentPos, Vector3.zero ) > 5.0f ) {
-                    XTrace4.XTRACEX(XTrace4.EVerbosity.eInfo2, "Game", m_sXTPrefix, "#!Error:(GetHazardModulesFromScene) La posición debería ser 0,0,0(vcParentPos) " + vcParentPos.ToString());
+                    XTrace4.XTRACEX(XTrace4.EVerbosity.Log, "Game", m_sXTPrefix, "#!Error:(GetHazardModulesFromScene) La posición debería ser 0,0,0(vcParentPos) " + vcParentPos.ToString());
                 }
 
                 foreach ( Transform t in oGameObject.transform ) {
@@ -913,7 +913,7 @@ public class GameController : MonoBehaviour {
                         XTrace4.XTRACEX("Game", m_sXTPrefix, "#=**** Es un nodo de módulo: " + moduleGameObject.name );
                         // La XMax de los modulos se calcula basandose en su posicion local
                         if (Vector3.Distance( (moduleGameObject.transform.localPosition - Vector3.zero), Vector3.zero) > 5.0f ) {
-                            XTrace4.XTRACEX(XTrace4.EVerbosity.eInfo3, "Game", m_sXTPrefix, "#!Error:(GetHazardModulesFromScene) La posición debería ser 0,0,0 " + moduleGameObject.transform.localPosition );
+                            XTrace4.XTRACEX(XTrace4.EVerbosity.Log, "Game", m_sXTPrefix, "#!Error:(GetHazardModulesFromScene) La posición debería ser 0,0,0 " + moduleGameObject.transform.localPosition );
                         }
                         oHazardModules.Add(moduleGameObject);
                         int iHasCarta = 0;
@@ -931,7 +931,7 @@ public class GameController : MonoBehaviour {
 
                     }
                     else {
-                        XTrace4.XTRACEX(XTrace4.EVerbosity.eInfo2, "Game", m_sXTPrefix, "#!Error: Un hijo que no es Module?????(GetHazardModulesFromScene)" );
+                        XTrace4.XTRACEX(XTrace4.EVerbosity.Log, "Game", m_sXTPrefix, "#!Error: Un hijo que no es Module?????(GetHazardModulesFromScene)" );
                     }
                 }
 
@@ -939,7 +939,7 @@ public class GameController : MonoBehaviour {
             }
         }
         if (!bFoundIt) {
-            XTrace4.XTRACEX(XTrace4.EVerbosity.eInfo2, "Game", m_sXTPrefix, "#!Error no se han encontrado los 'Hazard Modules'(GetHazardModulesFromScene)");
+            XTrace4.XTRACEX(XTrace4.EVerbosity.Log, "Game", m_sXTPrefix, "#!Error no se han encontrado los 'Hazard Modules'(GetHazardModulesFromScene)");
         }
     }
 }

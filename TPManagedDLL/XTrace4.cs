@@ -45,11 +45,7 @@ namespace TPManagedDLL
             Display = 4,
             Log = 5,
             Verbose = 6,
-            VeryVerbose = 7,
-            // Nombres que usan los llamantes
-            Assert = Fatal, E_ASSERT = Fatal, cells = Error, WARNING = Warning, kVerbosity_Warning = Warning, eWarning = Warning,
-            Normal = Display, E_DEFAULT = Log, kVerbosity_Info = Log, eInfo = Log, eInfo2 = Log, eInfo3 = Log,
-            eInfo7 = Verbose, extra = VeryVerbose
+            VeryVerbose = 7
         }
 
         private static bool m_bApplicationIsQuitting = false;

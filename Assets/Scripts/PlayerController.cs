@@ -112,7 +112,7 @@ public class PlayerController : MonoBehaviour {
 		shootingTime = 0.0f;
 		gameController = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
 		if (gameController == null) {
-			XTrace4.XTRACEX(XTrace4.EVerbosity.Assert, "Game", m_sXTPrefix, "#!No encuentro el objeto con el tag 'GameController'");
+			XTrace4.XTRACEX(XTrace4.EVerbosity.Fatal, "Game", m_sXTPrefix, "#!No encuentro el objeto con el tag 'GameController'");
 		}
 
 		int iNRyana=TPGameManager.GetPlayerModelSelected();
@@ -689,7 +689,7 @@ public class PlayerController : MonoBehaviour {
 				turboTimer = 0.0f;
 				
 			} else {
-				XTrace4.XTRACEX(XTrace4.EVerbosity.Assert, "Game", m_sXTPrefix, "#!Physics Object that is not hazard? " + other.gameObject.name);
+				XTrace4.XTRACEX(XTrace4.EVerbosity.Fatal, "Game", m_sXTPrefix, "#!Physics Object that is not hazard? " + other.gameObject.name);
 			}
 
 		}

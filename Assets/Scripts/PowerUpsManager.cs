@@ -76,7 +76,7 @@ public class	PowerUpsManager	:	MonoBehaviour
 		gameController = oGameControllerAux.GetComponent<GameController>();
 		if (gameController == null)
 		{
-			XTrace4.XTRACEX(XTrace4.EVerbosity.Normal, "Powerups", m_sXTPrefix, "#!ERROR: No encontrado GameController (ResetOnSceneLoad)");
+			XTrace4.XTRACEX(XTrace4.EVerbosity.Display, "Powerups", m_sXTPrefix, "#!ERROR: No encontrado GameController (ResetOnSceneLoad)");
 		}
 		interfaceController = gameController.GetComponent<InterfaceController>();
 

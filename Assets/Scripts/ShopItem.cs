@@ -65,13 +65,13 @@ public class ShopItem : MonoBehaviour
 
 		if (transform.parent == null)
 		{
-            XTrace4.XTRACEF(XTrace4.EVerbosity.eWarning, "Game", m_sXTPrefix, "#?ShopItem::Awake parent=null Name=[{0}] name=[{1}]", Name, name);
+            XTrace4.XTRACEF(XTrace4.EVerbosity.Warning, "Game", m_sXTPrefix, "#?ShopItem::Awake parent=null Name=[{0}] name=[{1}]", Name, name);
             return;
 		}
 
         if (coinPrize > 0 && punkPrize > 0)
         {
-            XTrace4.XTRACEF(XTrace4.EVerbosity.eWarning, "Game", m_sXTPrefix, "#?ShopItem::Awake name=[{0}] price={1} punkPrice={2}", name, coinPrize, punkPrize);
+            XTrace4.XTRACEF(XTrace4.EVerbosity.Warning, "Game", m_sXTPrefix, "#?ShopItem::Awake name=[{0}] price={1} punkPrice={2}", name, coinPrize, punkPrize);
 
             punkPrize = 0;
         }
@@ -179,14 +179,14 @@ public class ShopItem : MonoBehaviour
         // Validate data
         if (coinPrize < 0)
         {
-            XTrace4.XTRACEF(XTrace4.EVerbosity.eWarning, "Game", m_sXTPrefix, "#?ShopItem::SetupItem with coinPrize={0} name=[{1}]", coinPrize, name);
+            XTrace4.XTRACEF(XTrace4.EVerbosity.Warning, "Game", m_sXTPrefix, "#?ShopItem::SetupItem with coinPrize={0} name=[{1}]", coinPrize, name);
 
             coinPrize = 0;
         }
 
         if (punkPrize < 0)
         {
-            XTrace4.XTRACEF(XTrace4.EVerbosity.eWarning, "Game", m_sXTPrefix, "#?ShopItem::SetupItem with punkPrize={0} name=[{1}]", punkPrize, name);
+            XTrace4.XTRACEF(XTrace4.EVerbosity.Warning, "Game", m_sXTPrefix, "#?ShopItem::SetupItem with punkPrize={0} name=[{1}]", punkPrize, name);
 
             punkPrize = 0;
         }
@@ -326,7 +326,7 @@ public class ShopItem : MonoBehaviour
 
         if( m_bBuyed == true )
         {
-            XTrace4.XTRACEF(XTrace4.EVerbosity.eWarning, "Menus", m_sXTPrefix, "#?ShopItem::Buy() object already buyed");
+            XTrace4.XTRACEF(XTrace4.EVerbosity.Warning, "Menus", m_sXTPrefix, "#?ShopItem::Buy() object already buyed");
             return;
         }
 
@@ -346,7 +346,7 @@ public class ShopItem : MonoBehaviour
 
         if( bBuyed == false )
 		{
-            XTrace4.XTRACEF(XTrace4.EVerbosity.eWarning, "Game", m_sXTPrefix, "#?ShopItem::Buy() not enough money. coinPrize={0} punkPrize={1} CurrentCoins={2} CurrentPunks={3}", coinPrize, punkPrize, playerCurrentCoins, playerCurrentCoinsPunk);
+            XTrace4.XTRACEF(XTrace4.EVerbosity.Warning, "Game", m_sXTPrefix, "#?ShopItem::Buy() not enough money. coinPrize={0} punkPrize={1} CurrentCoins={2} CurrentPunks={3}", coinPrize, punkPrize, playerCurrentCoins, playerCurrentCoinsPunk);
 
             return;
 		}
@@ -384,7 +384,7 @@ public class ShopItem : MonoBehaviour
 
 	void ShopItemUnlockPowerUp( int shopID )
 	{
-		XTrace4.XTRACEF(XTrace4.EVerbosity.eInfo, "Game", m_sXTPrefix, "#>ShopItem::ShopItemUnlockPowerUp() shopID={0}", shopID);
+		XTrace4.XTRACEF(XTrace4.EVerbosity.Log, "Game", m_sXTPrefix, "#>ShopItem::ShopItemUnlockPowerUp() shopID={0}", shopID);
 
 		TPGameManager.UnlockPowerUpByShopID( shopID );
 	}

@@ -86,7 +86,7 @@ public class TPGameDialogManager
 			{
 				if (m_goProtagonist == null)
 				{
-					XTrace4.XTRACEX(XTrace4.EVerbosity.E_ASSERT,"Game",m_sXTPrefix,"#?WARNING: DialogManagerUpdate with m_goProtagonist==null && m_bWantToStartDlg");
+					XTrace4.XTRACEX(XTrace4.EVerbosity.Fatal,"Game",m_sXTPrefix,"#?WARNING: DialogManagerUpdate with m_goProtagonist==null && m_bWantToStartDlg");
 				}
 				else
 				{
@@ -99,7 +99,7 @@ public class TPGameDialogManager
 			{
 				if (m_goAntagonist == null)
 				{
-					XTrace4.XTRACEX(XTrace4.EVerbosity.E_ASSERT,"Game",m_sXTPrefix,"#?WARNING: DialogManagerUpdate with m_goAntagonist==null && m_bWantToStartDlg");
+					XTrace4.XTRACEX(XTrace4.EVerbosity.Fatal,"Game",m_sXTPrefix,"#?WARNING: DialogManagerUpdate with m_goAntagonist==null && m_bWantToStartDlg");
 				}
 				else
 				{
@@ -114,7 +114,7 @@ public class TPGameDialogManager
 	{
 		XTrace4.XTRACEX("Game",m_sXTPrefix,"#>InitSceneUIDialogSystem");
 		if (m_bInitializedDlgScene)
-			XTrace4.XTRACEX(XTrace4.EVerbosity.E_DEFAULT,"Game",m_sXTPrefix,"#!ERROR: m_bInitializedDlgScene!=false");		
+			XTrace4.XTRACEX(XTrace4.EVerbosity.Log,"Game",m_sXTPrefix,"#!ERROR: m_bInitializedDlgScene!=false");		
 		m_bInitializedDlgScene = true;
 		m_goAntagonist = goAntagonist;
 		m_goProtagonist = goProtagonist;
@@ -128,7 +128,7 @@ public class TPGameDialogManager
 		XTrace4.XTRACEX("Game",m_sXTPrefix,"#<FinalizeSceneUIDialogSystem");		
 		
 		if (!m_bInitializedDlgScene)
-			XTrace4.XTRACEX(XTrace4.EVerbosity.E_DEFAULT,"Game",m_sXTPrefix,"#!ERROR: m_bInitializedDlgScene==false");
+			XTrace4.XTRACEX(XTrace4.EVerbosity.Log,"Game",m_sXTPrefix,"#!ERROR: m_bInitializedDlgScene==false");
 		m_bInitializedDlgScene = false;
 		m_goAntagonist = null;
 		m_goProtagonist = null;
@@ -139,7 +139,7 @@ public class TPGameDialogManager
 		XTrace4.XTRACEX("Game",m_sXTPrefix,"#>BeginEndOfLevelDialog");
 		if (m_goAntagonist == null)
 		{
-			XTrace4.XTRACEX(XTrace4.EVerbosity.E_ASSERT,"Game",m_sXTPrefix,"#?WARNING: BeginEndOfLevelDialog with m_goAntagonist==null");
+			XTrace4.XTRACEX(XTrace4.EVerbosity.Fatal,"Game",m_sXTPrefix,"#?WARNING: BeginEndOfLevelDialog with m_goAntagonist==null");
 		}
 		else
 		{
@@ -156,7 +156,7 @@ public class TPGameDialogManager
 		XTrace4.XTRACEX("Game",m_sXTPrefix,"#>StartOfPunkItemsObjectiveDialog");
 		if (m_goProtagonist == null)
 		{
-			XTrace4.XTRACEX(XTrace4.EVerbosity.E_ASSERT,"Game",m_sXTPrefix,"#?WARNING: StartOfPunkItemsObjectiveDialog with m_goProtagonist==null");
+			XTrace4.XTRACEX(XTrace4.EVerbosity.Fatal,"Game",m_sXTPrefix,"#?WARNING: StartOfPunkItemsObjectiveDialog with m_goProtagonist==null");
 		}
 		else
 		{

@@ -26,7 +26,7 @@ public class TPLocalizedText : MonoBehaviour
             if( (TextID.Length == 0))
             {
                 //this little hack will allow use to debug missing localization
-                XTrace4.XTRACEF( XTrace4.EVerbosity.kVerbosity_Warning, m_sXTPrefix,
+                XTrace4.XTRACEF( XTrace4.EVerbosity.Warning, m_sXTPrefix,
                     "#?TextID empty {0}", this.gameObject.name);
             }
             else
@@ -36,7 +36,7 @@ public class TPLocalizedText : MonoBehaviour
         }
         else
         {
-            XTrace4.XTRACEF(XTrace4.EVerbosity.kVerbosity_Info, "Game", m_sXTPrefix, "Already Updated!!!");
+            XTrace4.XTRACEF(XTrace4.EVerbosity.Log, "Game", m_sXTPrefix, "Already Updated!!!");
         }
         
         XTrace4.XTRACEF("Game", m_sXTPrefix, ":<LocalizedText End {0}", this.gameObject.name);
@@ -50,7 +50,7 @@ public class TPLocalizedText : MonoBehaviour
         var txt = gameObject.GetComponent<Text>();
         if (txt == null)
         {
-            XTrace4.XTRACEF(XTrace4.EVerbosity.kVerbosity_Warning, "Game", m_sXTPrefix, 
+            XTrace4.XTRACEF(XTrace4.EVerbosity.Warning, "Game", m_sXTPrefix, 
          "#?gameObject without <Text> component {0}", this.gameObject.name);
             return;
         }

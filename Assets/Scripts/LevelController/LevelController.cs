@@ -13,7 +13,7 @@ public class LevelController : MonoBehaviour {
     private const string m_sXTPrefix = "TPGameManager";
 	void Start () 
 	{
-        XTrace4.XTRACEX (XTrace4.EVerbosity.WARNING, "Game", m_sXTPrefix, "=>LevelController::Start() {0}");
+        XTrace4.XTRACEX (XTrace4.EVerbosity.Warning, "Game", m_sXTPrefix, "=>LevelController::Start() {0}");
 		TPGameManager.SetCurrentLevel(LevelNumber, string.Empty);
 		TPGameManager.SetWorldWasUnlocked (LevelNumber);
 

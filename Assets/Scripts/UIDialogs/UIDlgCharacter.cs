@@ -182,7 +182,7 @@ public class UIDlgCharacter : MonoBehaviour
             break;
 
         default:
-            XTrace4.XTRACEF(XTrace4.EVerbosity.kVerbosity_Warning, m_sXTPrefix, "#?UIDlgCharacter unknown state {0}", 
+            XTrace4.XTRACEF(XTrace4.EVerbosity.Warning, m_sXTPrefix, "#?UIDlgCharacter unknown state {0}", 
                 m_eUIPhase.ToString());
 
            

@@ -16,7 +16,7 @@ public class TPGameManager : Singleton<TPGameManager>
 	private TPModalMessageType m_eInModalScreenMessage=TPModalMessageType.eNone;
 	public static void SetInModalScreenMessage(TPModalMessageType eMode) 
 	{
-		XTrace4.XTRACEF(XTrace4.EVerbosity.extra, "Game",m_sXTPrefix,"==SetInModalScreenMessage (current={0} new={1})",TPGameManager.Instance.m_eInModalScreenMessage.ToString(),eMode.ToString());
+		XTrace4.XTRACEF(XTrace4.EVerbosity.VeryVerbose, "Game",m_sXTPrefix,"==SetInModalScreenMessage (current={0} new={1})",TPGameManager.Instance.m_eInModalScreenMessage.ToString(),eMode.ToString());
 		TPGameManager.Instance.m_eInModalScreenMessage=eMode;
 		// Pause interface controller
 		if (TPGameManager.Instance.m_oInterfaceController!=null) {
@@ -107,7 +107,7 @@ public class TPGameManager : Singleton<TPGameManager>
 	{
 		TPGameManager.Instance.m_iState=1;
 		if (TPGameManager.Instance!=this) {
-			XTrace4.XTRACEX(XTrace4.EVerbosity.cells,"Game", m_sXTPrefix,"TPGameManager is not the instance "+base.name+" "+this.ToString()+" "+TPGameManager.Instance.ToString());
+			XTrace4.XTRACEX(XTrace4.EVerbosity.Error,"Game", m_sXTPrefix,"TPGameManager is not the instance "+base.name+" "+this.ToString()+" "+TPGameManager.Instance.ToString());
 			return false;
 		}
 		return true;
@@ -192,7 +192,7 @@ public class TPGameManager : Singleton<TPGameManager>
 	
 	private void LoadGamePlayerPrefs() 
 	{
-		XTrace4.XTRACEX(XTrace4.EVerbosity.extra,"Game", m_sXTPrefix,"##>>>>>>>>>> LoadGamePlayerPrefs");
+		XTrace4.XTRACEX(XTrace4.EVerbosity.VeryVerbose,"Game", m_sXTPrefix,"##>>>>>>>>>> LoadGamePlayerPrefs");
 		
 		for (int iLevel=0;iLevel<5;iLevel++)
 		{
@@ -235,7 +235,7 @@ public class TPGameManager : Singleton<TPGameManager>
 		XTrace4.XTRACEF("Game",m_sXTPrefix,"currentCoins ={0} totalCoinsGained={1} totalCoinsSpent={2}",m_iPlayerCurrentCoins,m_iPlayerTotalCoinsGained,m_iPlayerTotalCoinsSpent);
 
 		if (m_iPlayerCurrentCoins!=(m_iPlayerTotalCoinsGained-m_iPlayerTotalCoinsSpent)) {
-			XTrace4.XTRACEX(XTrace4.EVerbosity.cells,"Game",m_sXTPrefix,"#!LoadGamePlayerPrefs() iPlayerCurrentCoins!=iPlayerTotalCoinsGained-iPlayerTotalCoinsSpent");
+			XTrace4.XTRACEX(XTrace4.EVerbosity.Error,"Game",m_sXTPrefix,"#!LoadGamePlayerPrefs() iPlayerCurrentCoins!=iPlayerTotalCoinsGained-iPlayerTotalCoinsSpent");
 		}
 		// Player current coins punk
 		m_iPlayerCurrentCoinsPunk=PlayerPrefs.GetInt("iCurrentCoinsPunk",0);
@@ -244,7 +244,7 @@ public class TPGameManager : Singleton<TPGameManager>
 		XTrace4.XTRACEF("Game",m_sXTPrefix,"currentCoinsPunk ={0} totalCoinsPunkGained={1} totalCoinsPunkSpent={2}",m_iPlayerCurrentCoinsPunk,m_iPlayerTotalCoinsPunkGained,m_iPlayerTotalCoinsPunkSpent);
 
 		if (m_iPlayerCurrentCoinsPunk!=(m_iPlayerTotalCoinsPunkGained-m_iPlayerTotalCoinsPunkSpent)) {
-			XTrace4.XTRACEX(XTrace4.EVerbosity.cells,"Game",m_sXTPrefix,"#!LoadGamePlayerPrefs() m_iPlayerCurrentCoinsPunk!=m_iPlayerTotalCoinsPunkGained-m_iPlayerTotalCoinsPunkSpent");
+			XTrace4.XTRACEX(XTrace4.EVerbosity.Error,"Game",m_sXTPrefix,"#!LoadGamePlayerPrefs() m_iPlayerCurrentCoinsPunk!=m_iPlayerTotalCoinsPunkGained-m_iPlayerTotalCoinsPunkSpent");
 		}
 
 		// Player XP Level
@@ -258,13 +258,13 @@ public class TPGameManager : Singleton<TPGameManager>
 		// Dlg configuration
 		m_oDialogManager.SetDialogState(PlayerPrefs.GetInt("iDialogState",0));
 		
-		XTrace4.XTRACEX(XTrace4.EVerbosity.extra,"Game", m_sXTPrefix,"#><<<<<<<<<<< LoadGamePlayerPrefs");
+		XTrace4.XTRACEX(XTrace4.EVerbosity.VeryVerbose,"Game", m_sXTPrefix,"#><<<<<<<<<<< LoadGamePlayerPrefs");
 	}
 	
 	
 	public static bool OnSceneLoad2()
 	{
-		XTrace4.XTRACEX(XTrace4.EVerbosity.extra,"Game", m_sXTPrefix,"#>> OnSceneLoad2()");
+		XTrace4.XTRACEX(XTrace4.EVerbosity.VeryVerbose,"Game", m_sXTPrefix,"#>> OnSceneLoad2()");
 		TPGameManager.Instance.LoadGamePlayerPrefs();
 		return true;
 	}
@@ -272,12 +272,12 @@ public class TPGameManager : Singleton<TPGameManager>
 	
 	public bool OnSceneLoad() 
 	{
-		XTrace4.XTRACEX(XTrace4.EVerbosity.extra,"Game", m_sXTPrefix,"::>>>> OnSceneLoad()");
+		XTrace4.XTRACEX(XTrace4.EVerbosity.VeryVerbose,"Game", m_sXTPrefix,"::>>>> OnSceneLoad()");
 		
 		// Check if not initialized
 		if (TPGameManager.Instance.m_iState==0) 
 		{
-			XTrace4.XTRACEX(XTrace4.EVerbosity.cells,"Game", m_sXTPrefix,"TPGameManager.OnSceneLoad m_iState=0 "+base.name+" "+this.ToString()+" "+TPGameManager.Instance.ToString());
+			XTrace4.XTRACEX(XTrace4.EVerbosity.Error,"Game", m_sXTPrefix,"TPGameManager.OnSceneLoad m_iState=0 "+base.name+" "+this.ToString()+" "+TPGameManager.Instance.ToString());
 			return false;
 		}
 		
@@ -322,7 +322,7 @@ public class TPGameManager : Singleton<TPGameManager>
 			gameController.ExitCurrentLevel(eDesiredNextPanel);
 		}
 		else {
-			XTrace4.XTRACEF(XTrace4.EVerbosity.cells,m_sXTPrefix,"#!ERROR: ExitCurrentLevel {0} without GameController",eDesiredNextPanel.ToString());
+			XTrace4.XTRACEF(XTrace4.EVerbosity.Error,m_sXTPrefix,"#!ERROR: ExitCurrentLevel {0} without GameController",eDesiredNextPanel.ToString());
 		}
 	}
 	
@@ -333,7 +333,7 @@ public class TPGameManager : Singleton<TPGameManager>
 		
 	public static void SetCurrentLevel(int iNCurrentLevel, string sLevelName) {
 		if (iNCurrentLevel<0 || iNCurrentLevel>4) {
-			XTrace4.XTRACEX(XTrace4.EVerbosity.cells,"Game", m_sXTPrefix,"#!ERROR: (SetCurrentLevel) el nivel debe estar entre 0 y 4: "+iNCurrentLevel);
+			XTrace4.XTRACEX(XTrace4.EVerbosity.Error,"Game", m_sXTPrefix,"#!ERROR: (SetCurrentLevel) el nivel debe estar entre 0 y 4: "+iNCurrentLevel);
 			iNCurrentLevel=0;
 		}
 		TPGameManager.Instance.m_iNCurrentLevel=iNCurrentLevel;
@@ -348,7 +348,7 @@ public class TPGameManager : Singleton<TPGameManager>
 	
 	public static bool IsInSteampunkItemsMode() {
 		if (TPGameManager.Instance.m_iNCurrentLevel<0 || TPGameManager.Instance.m_iNCurrentLevel>4) {
-			XTrace4.XTRACEX(XTrace4.EVerbosity.cells,"Game",m_sXTPrefix,"#!ERROR: el nivel debe estar entre 0 y 4: "+TPGameManager.Instance.m_iNCurrentLevel);
+			XTrace4.XTRACEX(XTrace4.EVerbosity.Error,"Game",m_sXTPrefix,"#!ERROR: el nivel debe estar entre 0 y 4: "+TPGameManager.Instance.m_iNCurrentLevel);
 			TPGameManager.Instance.m_iNCurrentLevel=0;
 		}
 
@@ -580,7 +580,7 @@ public class TPGameManager : Singleton<TPGameManager>
 	public static int IncrementPlayerXPLevel() 
 	{
 		if (TPGameManager.Instance.m_iPlayerXPLevel>90) {
-			XTrace4.XTRACEF(XTrace4.EVerbosity.cells,"Game", m_sXTPrefix,"#?IncrementPlayerXPLevel() PlayerXPLevel={0}",TPGameManager.Instance.m_iPlayerXPLevel);
+			XTrace4.XTRACEF(XTrace4.EVerbosity.Error,"Game", m_sXTPrefix,"#?IncrementPlayerXPLevel() PlayerXPLevel={0}",TPGameManager.Instance.m_iPlayerXPLevel);
 		}
 		else {
 			TPGameManager.Instance.m_iPlayerXPLevel++;
@@ -636,7 +636,7 @@ public class TPGameManager : Singleton<TPGameManager>
 		if (iWorld>=0 && iWorld<5) {
 			return TPGameManager.Instance.m_bIsWorldUnlocked[iWorld];
 		}
-		XTrace4.XTRACEX(XTrace4.EVerbosity.cells,"Game", m_sXTPrefix,"#!ERROR IsWorldUnlocked "+iWorld+" (outOfRange)");
+		XTrace4.XTRACEX(XTrace4.EVerbosity.Error,"Game", m_sXTPrefix,"#!ERROR IsWorldUnlocked "+iWorld+" (outOfRange)");
 		return false;
 	}
 
@@ -646,7 +646,7 @@ public class TPGameManager : Singleton<TPGameManager>
 		if (iWorld>=0 && iWorld<5) {
 			return TPGameManager.Instance.m_bWasWorldUnlocked[iWorld];
 		}
-		XTrace4.XTRACEX(XTrace4.EVerbosity.cells,"Game", m_sXTPrefix,"#!ERROR WasWorldUnlocked "+iWorld+" (outOfRange)");
+		XTrace4.XTRACEX(XTrace4.EVerbosity.Error,"Game", m_sXTPrefix,"#!ERROR WasWorldUnlocked "+iWorld+" (outOfRange)");
 		return false;
 	}
 	
@@ -657,7 +657,7 @@ public class TPGameManager : Singleton<TPGameManager>
 			TPGameManager.Instance.m_bWasWorldUnlocked[iWorld]=true;
 			PlayerPrefs.SetInt("World"+iWorld+"Unlocked",1);
 		} else {
-			XTrace4.XTRACEX(XTrace4.EVerbosity.cells,"Game", m_sXTPrefix,"#!ERROR SetWorldWasUnlocked "+iWorld+" (outOfRange)");
+			XTrace4.XTRACEX(XTrace4.EVerbosity.Error,"Game", m_sXTPrefix,"#!ERROR SetWorldWasUnlocked "+iWorld+" (outOfRange)");
 		}
 	}
 	public static string GetCurrentLevelName() {
