@@ -55,7 +55,7 @@ public class GameController : MonoBehaviour {
     int m_iNMessagesPlayerIsCarrying; // Mensajes que lleva el jugador actualmente
     int m_iNMessagesDelivered; // Mensajes entregados en el nivel actual
     int m_iNDistanceTraveled; // Distancia recorrida en el nivel actual
-    bool m_bWasInSteakPunkMode;
+    bool m_bWasInSteamPunkMode;
     int m_iNSteamPunkItemsGot; // steampunk items conseguidos
     int m_iIntraPlayerLevelXP; // Sólo gana XP por mensaje entregado
     int m_iPlayerHealth;
@@ -123,16 +123,16 @@ public class GameController : MonoBehaviour {
         StoreAtlas("Ryana");
 
         if (powerUpsManager == null) {
-            GameObject oPowerUpManager2 = new GameObject();
-            oPowerUpManager2.name = "PowerUpsManager";
-            powerUpsManager = oPowerUpManager2.AddComponent<PowerUpsManager>();
+            GameObject oPowerUpManager = new GameObject();
+            oPowerUpManager.name = "PowerUpsManager";
+            powerUpsManager = oPowerUpManager.AddComponent<PowerUpsManager>();
             powerUpsManager.enabled = true;
         }
 
         // Get prefab reference
-        GameObject oInterfaceController = new GameObject();
-        oInterfaceController.name = "UIFeedbackManager";
-        oUIFeedbackManager = oInterfaceController.AddComponent<UIFeedBackManager>();
+        GameObject oGOUIFeedbackManager = new GameObject();
+        oGOUIFeedbackManager.name = "UIFeedbackManager";
+        oUIFeedbackManager = oGOUIFeedbackManager.AddComponent<UIFeedBackManager>();
         oUIFeedbackManager.enabled = true;
 
 
@@ -206,7 +206,7 @@ public class GameController : MonoBehaviour {
             XTrace4.XTRACEX("Game", m_sXTPrefix, "#!Error loading steampunkitem sprite");
         }
 
-        m_bWasInSteakPunkMode = TPGameManager.IsInSteampunkItemsMode();
+        m_bWasInSteamPunkMode = TPGameManager.IsInSteampunkItemsMode();
 
         startX = oPlayer.transform.position.x;
 
@@ -305,8 +305,8 @@ public class GameController : MonoBehaviour {
                 }
             }
 
-            if (!m_bWasInSteakPunkMode && TPGameManager.IsInSteampunkItemsMode()) {
-                m_bWasInSteakPunkMode = true; // Para que no se repita más;
+            if (!m_bWasInSteamPunkMode && TPGameManager.IsInSteampunkItemsMode()) {
+                m_bWasInSteamPunkMode = true; // Para que no se repita más;
                 TPGameManager.StartOfPunkItemsObjectiveDialog();
             }
         }
@@ -808,15 +808,15 @@ public class GameController : MonoBehaviour {
             powerUpsManager.ChangePowerUpGameObjects(oScenePowerUps, m_iPlayerHealth);
         }
 
-        bool bInSteakPunkMode = TPGameManager.IsInSteampunkItemsMode();
+        bool bInSteamPunkMode = TPGameManager.IsInSteampunkItemsMode();
 
         GameObject[] oScenePunkItems = GameObject.FindGameObjectsWithTag("SteamPunkItem");
 
         if (oScenePunkItems.Length > 0) {
             foreach (GameObject oPunkItem in oScenePunkItems) {
-                oPunkItem.gameObject.SetActive(bInSteakPunkMode);
+                oPunkItem.gameObject.SetActive(bInSteamPunkMode);
 
-                if (bInSteakPunkMode && m_oSpriteSteamPunkItem != null) {
+                if (bInSteamPunkMode && m_oSpriteSteamPunkItem != null) {
                     SpriteRenderer oSpriteRenderer = oPunkItem.GetComponent<SpriteRenderer>();
                     if (oSpriteRenderer != null) {
                         oSpriteRenderer.sprite = m_oSpriteSteamPunkItem;
