@@ -521,15 +521,13 @@ public class GameController : MonoBehaviour {
             audioSource.volume = Singleton<GameSounds>.Instance.volSoundTakeCoin;
             audioSource.loop = false;
             audioSource.Play();
-            Vector3 oFxPosition = oCoin.transform.position;
-            Instantiate(ooUICoinFX, oFxPosition, Quaternion.identity);
+            Instantiate(ooUICoinFX, oCoin.transform.position, Quaternion.identity);
         } else {
             int nPlayerCoinsPunk = TPGameManager.GainPlayerCurrentCoinsPunk();
             InterfaceController.SetPunkCoinsText(nPlayerCoinsPunk);
 
             Singleton<SoundSourceManager>.Instance.PlayOneShoot(Singleton<GameSounds>.Instance.soundTakeCoinPunk, Singleton<GameSounds>.Instance.volSoundTakeCoinPunk);
-            Vector3 oFxPosition = oCoin.transform.position;
-            Instantiate(ooUICoinPunkFX, oFxPosition, Quaternion.identity);
+            Instantiate(ooUICoinPunkFX, oCoin.transform.position, Quaternion.identity);
         }
     }
 
@@ -560,8 +558,7 @@ public class GameController : MonoBehaviour {
         }
         InterfaceController.SetUIMessages(m_iNMessagesPlayerIsCarrying);
 
-        Vector3 oFxPosition = oMessage.transform.position;
-        Instantiate(ooUIMessageFX, oFxPosition, Quaternion.identity);
+        Instantiate(ooUIMessageFX, oMessage.transform.position, Quaternion.identity);
     }
 
     public int GetNumberOfMessagesPlayerIsCarrying() {
@@ -647,10 +644,7 @@ public class GameController : MonoBehaviour {
 
     int GetGameTraveledMeters()
     {
-        int nMeters;
-        nMeters = (int)((oPlayer.transform.position.x - startX));
-
-        return nMeters;
+        return (int)(oPlayer.transform.position.x - startX);
     }
 
     public float GetPlayerShootingDamage()
@@ -882,8 +876,7 @@ public class GameController : MonoBehaviour {
             } else if (t.name.Contains("Buzon")) {
                 iHasBuzon = iHasBuzon + 1;
             }
-            GameObject oModuleChild = t.gameObject;
-            nMax = Mathf.Max( nMax, GetXMasAlta(oModuleChild, ref iHasCarta, ref iHasBuzon ));
+            nMax = Mathf.Max( nMax, GetXMasAlta(t.gameObject, ref iHasCarta, ref iHasBuzon ));
         }
         return Mathf.Max(nMax, goChild.transform.position.x);
     }
