@@ -215,7 +215,7 @@ public class GameController : MonoBehaviour {
         m_iNMessagesPlayerIsCarrying = 0;
         m_iNMessagesDelivered = TPGameManager.GetLevelMessagesDelivered();
         m_iNSteamPunkItemsGot = TPGameManager.GetLevelPunkItemsGot();
-        m_iPlayerHealth = 100;
+        m_iPlayerHealth = GameConfig.m_iPlayerStartHealth;
         SetUIElementInitialValues();
 
         PanelCountdown.SetActive(true);
@@ -378,7 +378,7 @@ public class GameController : MonoBehaviour {
             m_iNMessagesPlayerIsCarrying = 0;
             m_iNMessagesDelivered = TPGameManager.GetLevelMessagesDelivered();
             m_iNSteamPunkItemsGot = TPGameManager.GetLevelPunkItemsGot();
-            m_iPlayerHealth = 100;
+            m_iPlayerHealth = GameConfig.m_iPlayerStartHealth;
             powerUpsManager.ResetPowerUpTimers();
             m_oUILevelName.ShowLevelNameText();
             SetUIElementInitialValues();
