@@ -16,8 +16,8 @@ public class InterfaceController : MonoBehaviour {
 	private Text m_textMessagesObjective;
 	private Text m_textPunkItemsObjective;
 	private GameObject m_goPunkItemsObjectiveIcon;
-	private Text m_sCoinsText_GameOver;
-	private Text m_sCoinsPunkText_GameOver;
+	private Text m_textCoinsNumber_GameOver;
+	private Text m_textCoinsPunkNumber_GameOver;
 	private GameObject m_goMessage1Icon;
 	private GameObject m_goMessage2Icon;
 	private GameObject m_goMessage3Icon;
@@ -73,8 +73,8 @@ public class InterfaceController : MonoBehaviour {
 
 		m_textDistanceNumber_GameOver = TPManagedDLL.PMUtils.FindObjectInChildren (oPanelGameOver, "Distance", false, false, true).GetComponent<Text> ();
 		m_textMessagesDeliveredNumber_GameOver = TPManagedDLL.PMUtils.FindObjectInChildren (oPanelGameOver, "TotalMensajesNumber", true, false, true).GetComponent<Text> ();
-		m_sCoinsText_GameOver = TPManagedDLL.PMUtils.FindObjectInChildren (oPanelGameOver, "PlayerCoinsNumber", false, false, true).GetComponent<Text> ();
-		m_sCoinsPunkText_GameOver = TPManagedDLL.PMUtils.FindObjectInChildren (oPanelGameOver, "PlayerCoinsPunkNumber", false, false, true).GetComponent<Text> ();
+		m_textCoinsNumber_GameOver = TPManagedDLL.PMUtils.FindObjectInChildren (oPanelGameOver, "PlayerCoinsNumber", false, false, true).GetComponent<Text> ();
+		m_textCoinsPunkNumber_GameOver = TPManagedDLL.PMUtils.FindObjectInChildren (oPanelGameOver, "PlayerCoinsPunkNumber", false, false, true).GetComponent<Text> ();
 
 	}
 
@@ -196,7 +196,7 @@ public class InterfaceController : MonoBehaviour {
 
 	public void SetCoinsTextGameOver (int value)
 	{
-		m_sCoinsText_GameOver.text = value.ToString ();
+		m_textCoinsNumber_GameOver.text = value.ToString ();
 	}
 
 	public void SetPunkCoinsText (int value)
@@ -206,7 +206,7 @@ public class InterfaceController : MonoBehaviour {
 
 	public void SetPunkCoinsTextGameOver (int value)
 	{
-		m_sCoinsPunkText_GameOver.text = value.ToString ();
+		m_textCoinsPunkNumber_GameOver.text = value.ToString ();
 	}
 
 	public void SetUIMessages (int value)
