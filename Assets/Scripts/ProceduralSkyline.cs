@@ -96,7 +96,7 @@ public class ProceduralSkyline : MonoBehaviour
 
 				Vector3 v3EndCurrrentPos = new Vector3(v3CurrPos.x + v3SkylineSize.x, v3CurrPos.y, v3CurrPos.z);
 
-				GameObject mySpawn = (GameObject)Instantiate(NewSkyline, v3EndCurrrentPos, Quaternion.identity);
+				GameObject mySpawn = Instantiate(NewSkyline, v3EndCurrrentPos, Quaternion.identity);
 				mySpawn.GetComponent<ProceduralSkyline>().SetPrevSkyline(this.gameObject, instances);
 				mySpawn.transform.SetParent(transform.parent);
 
