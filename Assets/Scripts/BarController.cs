@@ -27,8 +27,8 @@ public class BarController : MonoBehaviour {
         {
             if (v3Scale.x != m_v3NewScale.x)
             {
-                float fMagnitude = Mathf.Sign(m_v3NewScale.x - v3Scale.x);
-                v3Scale.x = v3Scale.x + fMagnitude * Mathf.Min(0.2f * Time.deltaTime, Mathf.Abs(m_v3NewScale.x - v3Scale.x));
+                float fSign = Mathf.Sign(m_v3NewScale.x - v3Scale.x);
+                v3Scale.x = v3Scale.x + fSign * Mathf.Min(0.2f * Time.deltaTime, Mathf.Abs(m_v3NewScale.x - v3Scale.x));
                 oRectTranform.localScale = v3Scale;
             }
 
