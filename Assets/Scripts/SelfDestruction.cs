@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class SelfDestruction : MonoBehaviour {
 	public	float	fDuration;
-	private	float	lifetime;
+	private	float	startTime;
 	private	InterfaceController	IC;
 
 	// Use this for initialization
 	void Start () 
 	{
-		lifetime = Time.time;
+		startTime = Time.time;
 		IC = GameObject.FindGameObjectWithTag("GameController").GetComponent<InterfaceController>();
 
 	}
@@ -16,7 +16,7 @@ public class SelfDestruction : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		if (Time.time - lifetime > GameConfig.gameConfig.bulletLifetime)
+		if (Time.time - startTime > GameConfig.gameConfig.bulletLifetime)
 		{
 			Destroy (this.gameObject);
 		}
