@@ -541,12 +541,12 @@ public class PlayerController : MonoBehaviour {
 
 	// Trigger Coger monedas en RunLevel1
 	private void OnTriggerEnter2D(Collider2D other) {
-		Vector3 bottom_center = other.GetComponent<BoxCollider2D>().bounds.center;
+		Vector3 center = other.GetComponent<BoxCollider2D>().bounds.center;
 		Vector3 extents = other.GetComponent<BoxCollider2D>().bounds.size * 0.5f;
-		Vector3 center_point_UP_LEFT = bottom_center + new Vector3(-extents.x, extents.y);
-		Vector3 center_point_UP_RIGHT = bottom_center + new Vector3(extents.x, extents.y);
-		Vector3 center_point_DOWN_RIGHT = bottom_center + new Vector3(extents.x, -extents.y);
-		Vector3 center_point_DOWN_LEFT = bottom_center + new Vector3(-extents.x, -extents.y);
+		Vector3 center_point_UP_LEFT = center + new Vector3(-extents.x, extents.y);
+		Vector3 center_point_UP_RIGHT = center + new Vector3(extents.x, extents.y);
+		Vector3 center_point_DOWN_RIGHT = center + new Vector3(extents.x, -extents.y);
+		Vector3 center_point_DOWN_LEFT = center + new Vector3(-extents.x, -extents.y);
 		Vector3 scale = new Vector3 (1.0f, 1.0f);
 
 		if (other.gameObject.tag == "Coin") {
@@ -613,12 +613,12 @@ public class PlayerController : MonoBehaviour {
 
 	private void OnCollisionEnter2D(Collision2D other) {
 
-		Vector3 bottom_center = other.collider.bounds.center;
+		Vector3 center = other.collider.bounds.center;
 		Vector3 extents = other.collider.bounds.size * 0.5f;
-		Vector3 center_point_UP_LEFT = bottom_center + new Vector3(-extents.x, extents.y);
-		Vector3 center_point_UP_RIGHT = bottom_center + new Vector3(extents.x, extents.y);
-		Vector3 center_point_DOWN_RIGHT = bottom_center + new Vector3(extents.x, -extents.y);
-		Vector3 center_point_DOWN_LEFT = bottom_center + new Vector3(-extents.x, -extents.y);
+		Vector3 center_point_UP_LEFT = center + new Vector3(-extents.x, extents.y);
+		Vector3 center_point_UP_RIGHT = center + new Vector3(extents.x, extents.y);
+		Vector3 center_point_DOWN_RIGHT = center + new Vector3(extents.x, -extents.y);
+		Vector3 center_point_DOWN_LEFT = center + new Vector3(-extents.x, -extents.y);
 
 		if (bTurboIsOn) {
 			GameObject g = Instantiate (oExplo0Anim, other.transform.position, Quaternion.identity, other.transform.parent) as GameObject;
