@@ -329,8 +329,7 @@ public class PlayerController : MonoBehaviour {
 				m_oAnimator.SetTrigger ("Fall");
 
 				if (m_oRigidBody2D.velocity.y > 0) {
-					Vector2 velocity = new Vector2 (m_oRigidBody2D.velocity.x, m_oRigidBody2D.velocity.y - 0.5f);
-					m_oRigidBody2D.velocity = velocity;
+					m_oRigidBody2D.velocity = new Vector2 (m_oRigidBody2D.velocity.x, m_oRigidBody2D.velocity.y - 0.5f);
 				}
 				accelerationTime = 0.0f;
 			}
@@ -404,7 +403,7 @@ public class PlayerController : MonoBehaviour {
 				XTrace4.XTRACEX ("Game", m_sXTPrefix, "=-TURBO: Set turbo to READY");
 			} else {
 				// Menos brillo proporcional a las monedas que vas cogiendo
-				float fAlpha = Mathf.Max (0.2f, (float)iNCoinsGotToEnableTurbo / (float)kNCoinsToEnableTurbo);
+				float fAlpha = Mathf.Max (0.2f, (float)iNCoinsGotToEnableTurbo / kNCoinsToEnableTurbo);
 				oTurboButtonImage.color = new Color (1.0f, 1.0f, 1.0f, fAlpha);
 			}
 		} else {
@@ -650,7 +649,7 @@ public class PlayerController : MonoBehaviour {
 			fPlayerSpeed = fPlayerSpeed * GameConfig.gameConfig.speedReductionWhenCrash;
 			fPlayerSpeed = Mathf.Max (fPlayerSpeed, m_fPlayerMinSpeed);
 
-			int iRandom = Mathf.RoundToInt((float)UnityEngine.Random.Range(0, 2));
+			int iRandom = Mathf.RoundToInt(UnityEngine.Random.Range(0, 2));
 			oAudioSourcePlayerSFX.clip = (iRandom == 0) ? GameSounds.Instance.soundPlayerDamaged1 : GameSounds.Instance.soundPlayerDamaged2;
 			oAudioSourcePlayerSFX.volume = (iRandom == 0) ? GameSounds.Instance.volSoundPlayerDamaged1 : GameSounds.Instance.volSoundPlayerDamaged2;
 			oAudioSourcePlayerSFX.loop = false;
@@ -678,7 +677,7 @@ public class PlayerController : MonoBehaviour {
 				fPlayerSpeed = fPlayerSpeed * GameConfig.gameConfig.speedReductionWhenCrash;
 				fPlayerSpeed = Mathf.Max (fPlayerSpeed, m_fPlayerMinSpeed);
 				
-				int iRandom = Mathf.RoundToInt((float)UnityEngine.Random.Range(0, 2));
+				int iRandom = Mathf.RoundToInt(UnityEngine.Random.Range(0, 2));
 				oAudioSourcePlayerSFX.clip = (iRandom == 0) ? GameSounds.Instance.soundPlayerDamaged1 : GameSounds.Instance.soundPlayerDamaged2;
 				oAudioSourcePlayerSFX.volume = (iRandom == 0) ? GameSounds.Instance.volSoundPlayerDamaged1 : GameSounds.Instance.volSoundPlayerDamaged2;
 				oAudioSourcePlayerSFX.loop = false;
