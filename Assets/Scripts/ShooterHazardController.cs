@@ -59,7 +59,7 @@ public class ShooterHazardController : HazardController {
 		
 			
 		//	Bullet	
-		GameObject NewBullet = Instantiate (BulletPrefab, ShootPosition.position, Quaternion.identity) as GameObject;
+		GameObject NewBullet = Instantiate (BulletPrefab, ShootPosition.position, Quaternion.identity);
 
 		NewBullet.GetComponent<Rigidbody2D> ().AddForce (Vector2.left*bulletSpeed, ForceMode2D.Force);
 	}
