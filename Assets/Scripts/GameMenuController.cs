@@ -546,21 +546,21 @@ public class GameMenuController : MonoBehaviour {
 		btnTabProfile.GetComponentInChildren<Text>().fontStyle = FontStyle.Bold;
 		btnTabProfile.GetComponentInChildren<Text>().text.ToUpper();
 		
-		Transform btnTabGetCoins = PanelShop.transform.Find ("Tab Customize");
-		btnTabGetCoins.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
-		btnTabGetCoins.GetComponentInChildren<Text>().text.ToLower();
+		Transform btnTabCustomize = PanelShop.transform.Find ("Tab Customize");
+		btnTabCustomize.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
+		btnTabCustomize.GetComponentInChildren<Text>().text.ToLower();
 		
-		Transform btnTabCustom = PanelShop.transform.Find ("Tab Vehicles");
-		btnTabCustom.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
-		btnTabCustom.GetComponentInChildren<Text>().text.ToLower();
-		
-		Transform btnTabVehicles = PanelShop.transform.Find ("Tab Powerups");
+		Transform btnTabVehicles = PanelShop.transform.Find ("Tab Vehicles");
 		btnTabVehicles.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
 		btnTabVehicles.GetComponentInChildren<Text>().text.ToLower();
 		
-		Transform btnTabPowerups = PanelShop.transform.Find ("Tab Letters");
+		Transform btnTabPowerups = PanelShop.transform.Find ("Tab Powerups");
 		btnTabPowerups.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
 		btnTabPowerups.GetComponentInChildren<Text>().text.ToLower();
+		
+		Transform btnTabLetters = PanelShop.transform.Find ("Tab Letters");
+		btnTabLetters.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
+		btnTabLetters.GetComponentInChildren<Text>().text.ToLower();
 
 		SetProfileValues ();
 	}
@@ -591,21 +591,21 @@ public class GameMenuController : MonoBehaviour {
 		btnTabProfile.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
 		btnTabProfile.GetComponentInChildren<Text>().text.ToLower();
 		
-		Transform btnTabGetCoins = PanelShop.transform.Find ("Tab Customize");
-		btnTabGetCoins.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
-		btnTabGetCoins.GetComponentInChildren<Text>().text.ToLower();
+		Transform btnTabCustomize = PanelShop.transform.Find ("Tab Customize");
+		btnTabCustomize.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
+		btnTabCustomize.GetComponentInChildren<Text>().text.ToLower();
 		
-		Transform btnTabCustom = PanelShop.transform.Find ("Tab Vehicles");
-		btnTabCustom.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
-		btnTabCustom.GetComponentInChildren<Text>().text.ToLower();
-		
-		Transform btnTabVehicles = PanelShop.transform.Find ("Tab Powerups");
+		Transform btnTabVehicles = PanelShop.transform.Find ("Tab Vehicles");
 		btnTabVehicles.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
 		btnTabVehicles.GetComponentInChildren<Text>().text.ToLower();
 		
-		Transform btnTabPowerups = PanelShop.transform.Find ("Tab Letters");
+		Transform btnTabPowerups = PanelShop.transform.Find ("Tab Powerups");
 		btnTabPowerups.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
 		btnTabPowerups.GetComponentInChildren<Text>().text.ToLower();
+		
+		Transform btnTabLetters = PanelShop.transform.Find ("Tab Letters");
+		btnTabLetters.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
+		btnTabLetters.GetComponentInChildren<Text>().text.ToLower();
 		
 		if(PlayerPrefs.GetInt("Billing", 0) == 1){ // Billing Activated
 			foreach(GameObject go in GameObject.FindGameObjectsWithTag("BillingButton")) {
@@ -633,21 +633,21 @@ public class GameMenuController : MonoBehaviour {
 		btnTabProfile.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
 		btnTabProfile.GetComponentInChildren<Text>().text.ToUpper();
 		
-		Transform btnTabGetCoins = PanelShop.transform.Find ("Tab Customize");
-		btnTabGetCoins.GetComponentInChildren<Text>().fontStyle = FontStyle.Bold;
-		btnTabGetCoins.GetComponentInChildren<Text>().text.ToLower();
+		Transform btnTabCustomize = PanelShop.transform.Find ("Tab Customize");
+		btnTabCustomize.GetComponentInChildren<Text>().fontStyle = FontStyle.Bold;
+		btnTabCustomize.GetComponentInChildren<Text>().text.ToLower();
 		
-		Transform btnTabCustom = PanelShop.transform.Find ("Tab Vehicles");
-		btnTabCustom.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
-		btnTabCustom.GetComponentInChildren<Text>().text.ToLower();
-		
-		Transform btnTabVehicles = PanelShop.transform.Find ("Tab Powerups");
+		Transform btnTabVehicles = PanelShop.transform.Find ("Tab Vehicles");
 		btnTabVehicles.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
 		btnTabVehicles.GetComponentInChildren<Text>().text.ToLower();
 		
-		Transform btnTabPowerups = PanelShop.transform.Find ("Tab Letters");
+		Transform btnTabPowerups = PanelShop.transform.Find ("Tab Powerups");
 		btnTabPowerups.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
 		btnTabPowerups.GetComponentInChildren<Text>().text.ToLower();
+		
+		Transform btnTabLetters = PanelShop.transform.Find ("Tab Letters");
+		btnTabLetters.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
+		btnTabLetters.GetComponentInChildren<Text>().text.ToLower();
 	}
 	
 	public void Vehicles(){
@@ -665,21 +665,21 @@ public class GameMenuController : MonoBehaviour {
 		btnTabProfile.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
 		btnTabProfile.GetComponentInChildren<Text>().text.ToUpper();
 		
-		Transform btnTabGetCoins = PanelShop.transform.Find ("Tab Customize");
-		btnTabGetCoins.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
-		btnTabGetCoins.GetComponentInChildren<Text>().text.ToLower();
+		Transform btnTabCustomize = PanelShop.transform.Find ("Tab Customize");
+		btnTabCustomize.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
+		btnTabCustomize.GetComponentInChildren<Text>().text.ToLower();
 		
-		Transform btnTabCustom = PanelShop.transform.Find ("Tab Vehicles");
-		btnTabCustom.GetComponentInChildren<Text>().fontStyle = FontStyle.Bold;
-		btnTabCustom.GetComponentInChildren<Text>().text.ToLower();
-		
-		Transform btnTabVehicles = PanelShop.transform.Find ("Tab Powerups");
-		btnTabVehicles.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
+		Transform btnTabVehicles = PanelShop.transform.Find ("Tab Vehicles");
+		btnTabVehicles.GetComponentInChildren<Text>().fontStyle = FontStyle.Bold;
 		btnTabVehicles.GetComponentInChildren<Text>().text.ToLower();
 		
-		Transform btnTabPowerups = PanelShop.transform.Find ("Tab Letters");
+		Transform btnTabPowerups = PanelShop.transform.Find ("Tab Powerups");
 		btnTabPowerups.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
 		btnTabPowerups.GetComponentInChildren<Text>().text.ToLower();
+		
+		Transform btnTabLetters = PanelShop.transform.Find ("Tab Letters");
+		btnTabLetters.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
+		btnTabLetters.GetComponentInChildren<Text>().text.ToLower();
 	}
 
 	public void OnPanelWorlds(bool bEnter)
@@ -714,21 +714,21 @@ public class GameMenuController : MonoBehaviour {
 		btnTabProfile.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
 		btnTabProfile.GetComponentInChildren<Text>().text.ToLower();
 		
-		Transform btnTabGetCoins = PanelShop.transform.Find ("Tab Customize");
-		btnTabGetCoins.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
-		btnTabGetCoins.GetComponentInChildren<Text>().text.ToLower();
+		Transform btnTabCustomize = PanelShop.transform.Find ("Tab Customize");
+		btnTabCustomize.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
+		btnTabCustomize.GetComponentInChildren<Text>().text.ToLower();
 		
-		Transform btnTabCustom = PanelShop.transform.Find ("Tab Vehicles");
-		btnTabCustom.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
-		btnTabCustom.GetComponentInChildren<Text>().text.ToLower();
-		
-		Transform btnTabVehicles = PanelShop.transform.Find ("Tab Powerups");
+		Transform btnTabVehicles = PanelShop.transform.Find ("Tab Vehicles");
 		btnTabVehicles.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
 		btnTabVehicles.GetComponentInChildren<Text>().text.ToLower();
 		
-		Transform btnTabPowerups = PanelShop.transform.Find ("Tab Letters");
-		btnTabPowerups.GetComponentInChildren<Text>().fontStyle = FontStyle.Bold;
-		btnTabPowerups.GetComponentInChildren<Text>().text.ToUpper();
+		Transform btnTabPowerups = PanelShop.transform.Find ("Tab Powerups");
+		btnTabPowerups.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
+		btnTabPowerups.GetComponentInChildren<Text>().text.ToLower();
+		
+		Transform btnTabLetters = PanelShop.transform.Find ("Tab Letters");
+		btnTabLetters.GetComponentInChildren<Text>().fontStyle = FontStyle.Bold;
+		btnTabLetters.GetComponentInChildren<Text>().text.ToUpper();
 	}
 
 	public void Powerups(){
@@ -746,21 +746,21 @@ public class GameMenuController : MonoBehaviour {
 		btnTabProfile.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
 		btnTabProfile.GetComponentInChildren<Text>().text.ToLower();
 		
-		Transform btnTabGetCoins = PanelShop.transform.Find ("Tab Customize");
-		btnTabGetCoins.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
-		btnTabGetCoins.GetComponentInChildren<Text>().text.ToLower();
+		Transform btnTabCustomize = PanelShop.transform.Find ("Tab Customize");
+		btnTabCustomize.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
+		btnTabCustomize.GetComponentInChildren<Text>().text.ToLower();
 		
-		Transform btnTabCustom = PanelShop.transform.Find ("Tab Vehicles");
-		btnTabCustom.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
-		btnTabCustom.GetComponentInChildren<Text>().text.ToLower();
+		Transform btnTabVehicles = PanelShop.transform.Find ("Tab Vehicles");
+		btnTabVehicles.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
+		btnTabVehicles.GetComponentInChildren<Text>().text.ToLower();
 		
-		Transform btnTabVehicles = PanelShop.transform.Find ("Tab Powerups");
-		btnTabVehicles.GetComponentInChildren<Text>().fontStyle = FontStyle.Bold;
-		btnTabVehicles.GetComponentInChildren<Text>().text.ToUpper();
+		Transform btnTabPowerups = PanelShop.transform.Find ("Tab Powerups");
+		btnTabPowerups.GetComponentInChildren<Text>().fontStyle = FontStyle.Bold;
+		btnTabPowerups.GetComponentInChildren<Text>().text.ToUpper();
 		
-		Transform btnTabPowerups = PanelShop.transform.Find ("Tab Letters");
-		btnTabPowerups.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
-		btnTabPowerups.GetComponentInChildren<Text>().text.ToLower();
+		Transform btnTabLetters = PanelShop.transform.Find ("Tab Letters");
+		btnTabLetters.GetComponentInChildren<Text>().fontStyle = FontStyle.Normal;
+		btnTabLetters.GetComponentInChildren<Text>().text.ToLower();
 	}
 
 	private void	SelectCurrentHistoryPage()
