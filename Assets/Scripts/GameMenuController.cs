@@ -805,8 +805,6 @@ public class GameMenuController : MonoBehaviour {
 
 	public void Credits(bool on)
 	{
-		TextAsset current_testAsset;
-
 		this.GetComponent<AudioSource>().clip = soundOptions;
 		this.GetComponent<AudioSource>().Play();
 		if(on)
@@ -815,9 +813,7 @@ public class GameMenuController : MonoBehaviour {
 			PanelButtons.SetActive(false);
 			PanelCredits.SetActive(true);
 
-			current_testAsset = creditsTextEN;
-
-			TextCredits.text = current_testAsset.text;
+			TextCredits.text = creditsTextEN.text;
 		}else{
 			currentPanel="buttons";
 			PanelButtons.SetActive(true);
