@@ -45,11 +45,11 @@ public class LettersItem : MonoBehaviour {
 
         PanelReadLetters = TPManagedDLL.PMUtils.FindObjectInChildren(PanelShop, "Panel Read Letters");
 
-        tabCustomize = PanelShop.transform.Find("Tab Customize").GetComponent<UnityEngine.UI.Button>() as UnityEngine.UI.Button;
-        tabVehicles = PanelShop.transform.Find("Tab Vehicles").GetComponent<UnityEngine.UI.Button>() as UnityEngine.UI.Button;
-        tabProfile = PanelShop.transform.Find("Tab Profile").GetComponent<UnityEngine.UI.Button>() as UnityEngine.UI.Button;
-        tabPowerups = PanelShop.transform.Find("Tab Powerups").GetComponent<UnityEngine.UI.Button>() as UnityEngine.UI.Button;
-        tabLetters = PanelShop.transform.Find("Tab Letters").GetComponent<UnityEngine.UI.Button>() as UnityEngine.UI.Button;
+        tabCustomize = PanelShop.transform.Find("Tab Customize").GetComponent<UnityEngine.UI.Button>();
+        tabVehicles = PanelShop.transform.Find("Tab Vehicles").GetComponent<UnityEngine.UI.Button>();
+        tabProfile = PanelShop.transform.Find("Tab Profile").GetComponent<UnityEngine.UI.Button>();
+        tabPowerups = PanelShop.transform.Find("Tab Powerups").GetComponent<UnityEngine.UI.Button>();
+        tabLetters = PanelShop.transform.Find("Tab Letters").GetComponent<UnityEngine.UI.Button>();
 
         //reference the child Objects
         Icon = transform.Find("icon").gameObject;
