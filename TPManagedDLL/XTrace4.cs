@@ -173,7 +173,7 @@ namespace TPManagedDLL
             // Initialize the Buffer with zeroes
             Array.Clear(msgArray, 0, totalByteCount +  2);
             uHeader[0] = (ushort)(totalByteCount);
-            uHeader[1] = (ushort)2;                     // XTrace command (XTASK_NEWMESSAGE)
+            uHeader[1] = (ushort)XTRACEMSG.NEWMESSAGE;                     // XTrace command (XTASK_NEWMESSAGE)
             uHeader[2] = (ushort)4;                     // newmessage no tabname
             Buffer.BlockCopy(uHeader, 0, msgArray, 0, 6);
             Buffer.BlockCopy(uID, 0, msgArray, 6, 8);
@@ -240,7 +240,7 @@ namespace TPManagedDLL
             // Initialize the Buffer with zeroes
             Array.Clear(msgArray, 0, totalByteCount + 2);
             uHeader[0] = (ushort)(totalByteCount);
-            uHeader[1] = (ushort)3;                     // XTrace command (XTASK_NEWTABMESSSAGE)
+            uHeader[1] = (ushort)XTRACEMSG.NEWTABMESSAGE;                     // XTrace command (XTASK_NEWTABMESSSAGE)
             uHeader[2] = (ushort)4;                     // newmessage no tabname
             Buffer.BlockCopy(uHeader, 0, msgArray, 0, 6);
             Buffer.BlockCopy(uID, 0, msgArray, 6, 8);
@@ -308,7 +308,7 @@ namespace TPManagedDLL
             // Initialize the Buffer with zeroes
             Array.Clear(msgArray, 0, totalByteCount + 2);
             uHeader[0] = (ushort)(totalByteCount);
-            uHeader[1] = (ushort)4;                     // XTrace command (XTASK_NEWTABPREFIX)
+            uHeader[1] = (ushort)XTRACEMSG.NEWTABMESSAGEPREFIX;                     // XTrace command (XTASK_NEWTABPREFIX)
             uHeader[2] = (ushort)4;                     // newmessage no tabname
             Buffer.BlockCopy(uHeader, 0, msgArray, 0, 6);
             Buffer.BlockCopy(uID, 0, msgArray, 6, 8);
