@@ -129,8 +129,8 @@ namespace TPManagedDLL
         {
             byte[] msgArray = new byte[512];
             ushort[] uHeader = new ushort[32];
-            int sTraceByteCount = m_encoding.GetByteCount(m_sAppName) + 2;
-            int totalByteCount = 12 + sTraceByteCount;
+            int sAppNameByteCount = m_encoding.GetByteCount(m_sAppName) + 2;
+            int totalByteCount = 12 + sAppNameByteCount;
 
             // Initialize the Buffer with zeroes
             Array.Clear(msgArray, 0, totalByteCount + 2);
