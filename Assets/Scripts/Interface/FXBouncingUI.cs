@@ -54,21 +54,19 @@ namespace TPManagedDLL
 
             if (fTimerFX > 0)
             {
-                float dt = 1.0f - (fTimerFX / fCurrentDuration);
+                float fProgress = 1.0f - (fTimerFX / fCurrentDuration);
 
                 fTimerFX -= Time.deltaTime;
 
-                if (dt <= 1.0f)
+                if (fProgress <= 1.0f)
                 {
 
-                    float _t = 0.5f * (1.0f + Mathf.Sin(2.0f * Mathf.PI * dt * fVelocidad));
-                    float _min = Mathf.Lerp(fMinScale, 1.0f, dt);
-                    float _max = Mathf.Lerp(fMaxScale, 1.0f, dt);
+                    float _t = 0.5f * (1.0f + Mathf.Sin(2.0f * Mathf.PI * fProgress * fVelocidad));
+                    float _min = Mathf.Lerp(fMinScale, 1.0f, fProgress);
+                    float _max = Mathf.Lerp(fMaxScale, 1.0f, fProgress);
                     float _scale = _min + (_max - _min) * _t;
 
-                    Vector3 _position = this.v3OrgScale * _scale;
-
-                    gameObject.transform.localScale = _position;
+                    gameObject.transform.localScale = this.v3OrgScale * _scale;
                 }
                 else
                 {
