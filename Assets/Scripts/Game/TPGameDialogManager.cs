@@ -215,7 +215,7 @@ public class TPGameDialogManager
 		{
 			// Start the alternating dialog
 			int iLen = m_sCurrentDialogID.Length;
-			bool bWantFixLocTable = true;
+			bool bContinueDialog = true;
 			int iDlgStep = 0;
 			if (iLen>0)
 			{
@@ -232,12 +232,12 @@ public class TPGameDialogManager
 						if (sDlgCheck == "#?**")
 						{
 							// End of dialog
-							bWantFixLocTable = false;
+							bContinueDialog = false;
 						}
 					}
 				}
 			}
-			if (bWantFixLocTable)
+			if (bContinueDialog)
 			{
 				if (((iDlgStep & 1)) == 1)
 				{
