@@ -54,8 +54,7 @@ public class TPLocalizedText : MonoBehaviour
          "#?gameObject without <Text> component {0}", this.gameObject.name);
             return;
         }
-		var newText =  ToUppercase ? PMLocTextManager.GetLocalizedText(sTextID.ToLower(),true).ToUpper(): PMLocTextManager.GetLocalizedText(sTextID.ToLower(),true);
-        txt.text = newText;
+        txt.text = ToUppercase ? PMLocTextManager.GetLocalizedText(sTextID.ToLower(),true).ToUpper(): PMLocTextManager.GetLocalizedText(sTextID.ToLower(),true);
         m_bUpdated = true;
 
     }
