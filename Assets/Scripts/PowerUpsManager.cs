@@ -272,16 +272,16 @@ public class	PowerUpsManager	:	MonoBehaviour
 		PowerUpList[] powerUps = new PowerUpList[(int)PowerUpList.PowerUp_Size];
 		// contador total de powerups disponibles
 		int iNPowerUpsInScene = 0;
-		for ( int iPoweUpCnt = 0; iPoweUpCnt < (int)PowerUpList.PowerUp_Size; iPoweUpCnt++ )
+		for ( int iPowerUpCnt = 0; iPowerUpCnt < (int)PowerUpList.PowerUp_Size; iPowerUpCnt++ )
 		{
-			if (iPoweUpCnt == (int)PowerUpList.PowerUp_LesserLife && fPlayerHealth > 80)
+			if (iPowerUpCnt == (int)PowerUpList.PowerUp_LesserLife && fPlayerHealth > 80)
 				continue;
-			if (iPoweUpCnt == (int)PowerUpList.PowerUp_GreaterLife && fPlayerHealth > 60)
+			if (iPowerUpCnt == (int)PowerUpList.PowerUp_GreaterLife && fPlayerHealth > 60)
 				continue;
 
-			if ((this.m_iUnlockedPowerUpsBitField & (1 << iPoweUpCnt)) != 0)
+			if ((this.m_iUnlockedPowerUpsBitField & (1 << iPowerUpCnt)) != 0)
 			{
-				powerUps[iNPowerUpsInScene] = (PowerUpList)iPoweUpCnt;
+				powerUps[iNPowerUpsInScene] = (PowerUpList)iPowerUpCnt;
 				iNPowerUpsInScene++;
 			}
 		}
@@ -290,9 +290,9 @@ public class	PowerUpsManager	:	MonoBehaviour
 		//	Si no quedan power ups => Elimino los gameObjects de la escena
 		if ( iNPowerUpsInScene == 0 )
 		{
-			foreach ( GameObject psowerUpGameObject in PowerUpInSceneList )
+			foreach ( GameObject powerUpGameObject in PowerUpInSceneList )
 			{
-				psowerUpGameObject.SetActive(false);
+				powerUpGameObject.SetActive(false);
 			}
 		}
 		else
@@ -300,10 +300,10 @@ public class	PowerUpsManager	:	MonoBehaviour
 			//	At least 1 power up
 			int iPrevPowerUpPicked = -1;
 			//	Cambiar los GameObject of powerups
-			foreach ( GameObject psowerUpGameObject in PowerUpInSceneList )
+			foreach ( GameObject powerUpGameObject in PowerUpInSceneList )
 			{
-				XTrace4.XTRACEF("Powerups", m_sXTPrefix, "==powerUpModel=[{0}]", psowerUpGameObject.name);
-				if (psowerUpGameObject.name == "Powerup")
+				XTrace4.XTRACEF("Powerups", m_sXTPrefix, "==powerUpModel=[{0}]", powerUpGameObject.name);
+				if (powerUpGameObject.name == "Powerup")
 				{
 					int	iRandom	= Random.Range(0, 6);
 					XTrace4.XTRACEX("Powerups", m_sXTPrefix, "Random="+iRandom+" iNPowerUpsActivated="+iNPowerUpsInScene);
@@ -312,7 +312,7 @@ public class	PowerUpsManager	:	MonoBehaviour
 						iRandom += 1;
 					if (iRandom > iNPowerUpsInScene + 1) 
 					{	//	Apagar el powerup actual (no ha tocado ns powerup)
-						psowerUpGameObject.SetActive(false);
+						powerUpGameObject.SetActive(false);
 					}
 					else
 					{	//[0..N-1]
@@ -327,21 +327,21 @@ public class	PowerUpsManager	:	MonoBehaviour
 						XTrace4.XTRACEF("Powerups", m_sXTPrefix, "#:(2) Number of powerUp={0} iNModel={1}", iRandom, iNModel);
 						GameObject newPowerUp	=	Instantiate(this.powerUpModels[iNModel] as GameObject);	//	Instantiate model prefab
 
-						newPowerUp.transform.parent = psowerUpGameObject.transform.parent;
+						newPowerUp.transform.parent = powerUpGameObject.transform.parent;
 
-						newPowerUp.transform.localPosition = psowerUpGameObject.transform.localPosition;
-						newPowerUp.transform.localRotation = psowerUpGameObject.transform.localRotation;
-						newPowerUp.transform.localScale = psowerUpGameObject.transform.localScale;
+						newPowerUp.transform.localPosition = powerUpGameObject.transform.localPosition;
+						newPowerUp.transform.localRotation = powerUpGameObject.transform.localRotation;
+						newPowerUp.transform.localScale = powerUpGameObject.transform.localScale;
 						newPowerUp.name = iSelPowerUp.ToString();
-						newPowerUp.tag = psowerUpGameObject.tag;
+						newPowerUp.tag = powerUpGameObject.tag;
 
-						Destroy(psowerUpGameObject);
+						Destroy(powerUpGameObject);
 						XTrace4.XTRACEF("Powerups", m_sXTPrefix, "powerup name={0}", newPowerUp.name);
 					}
 				}
 				else
 				{
-					XTrace4.XTRACEF("Powerups", m_sXTPrefix, "#?[{0}] is not 'Powerup'", psowerUpGameObject.name);
+					XTrace4.XTRACEF("Powerups", m_sXTPrefix, "#?[{0}] is not 'Powerup'", powerUpGameObject.name);
 				}
 			}
 
