@@ -21,12 +21,12 @@ public class XboxUIButtonController : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        GameObject gameController = GameObject.FindGameObjectWithTag("GameController");
-        GameController gameController2 = gameController.GetComponent<GameController>();
+        GameObject goGameController = GameObject.FindGameObjectWithTag("GameController");
+        GameController gameController = goGameController.GetComponent<GameController>();
         GameObject Canvas = GameObject.Find("Canvas");
         GameObject PanelGameOver;
         GameObject PanelPause;
-        if (gameController2 == null)
+        if (gameController == null)
         {
             PanelGameOver = PMUtils.FindObjectInChildren(Canvas, "Panel Game Over/Panel", false, false, false, false);
             PanelPause = PMUtils.FindObjectInChildren(Canvas, "Panel Pause/Panel", false, false, false, false);
