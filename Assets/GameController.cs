@@ -710,7 +710,7 @@ public class GameController : MonoBehaviour {
         float nXMax = oHazardModulesXMax[nModuleToInstantiate] + fModuleXMasAlta;
         fModuleXMasAlta = nXMax + 4;
         // Le ponemos la x maxima del modulo a mismo tiempo que lo instanciamos para un correcto funcionamiento
-        oModuleDestroyer.SetNextSpawnPosition( nXMax );
+        oModuleDestroyer.SetLastElementX( nXMax );
         XTrace4.XTRACEX("Game", m_sXTPrefix, "=:xMasAlta=" + nXMax.ToString());
 
         // Cambiar obstaculos si toca

@@ -15,7 +15,7 @@ public class ModuleDestroyer : MonoBehaviour
 
 	}
 	
-	public void SetNextSpawnPosition (float xMasAlta)
+	public void SetLastElementX (float xMasAlta)
 	{
 		fLastElementX = xMasAlta;
 	}
