@@ -35,7 +35,3 @@ namespace Spine.Unity
         }
     }
 }
-
-// The game names this namespace in a using directive and uses nothing of it; a namespace
-// reaches another assembly only through a type, so it holds one empty marker.
-namespace SpriteKitWrapper { public static class SpriteKit { } }

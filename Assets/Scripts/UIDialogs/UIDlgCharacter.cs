@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using TPManagedDLL;
-using SpriteKitWrapper;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
